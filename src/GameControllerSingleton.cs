@@ -1,0 +1,3 @@
+public class GameControllerSingleton : Singleton<GameControllerSingleton> {
+
+}

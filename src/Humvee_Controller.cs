@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class Humvee_Controller : MonoBehaviour
+{
+	void Start () {
+	
+	}
+	
+	void Update ()
+    {
+	
+	}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WeaponLauncher : MonoBehaviour
+{
+    public bool ShowCrosshair = true;
+}

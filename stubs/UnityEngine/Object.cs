@@ -46,6 +46,10 @@ namespace UnityEngine
         }
 
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
+        public static T[] FindObjectsOfType<T>() where T : Component
+        {
+            return EngineHost.Live().Where(go => go.activeInHierarchy).SelectMany(go => go.components.OfType<T>()).ToArray();
+        }
         public static Object FindObjectOfType(Type type)
         {
             foreach (GameObject go in EngineHost.Live())

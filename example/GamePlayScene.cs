@@ -260,7 +260,7 @@ namespace Example
             spawner.Suv_DesPoints = Enumerable.Range(0, 6).Select(i => Path("SuvPath" + i, spawnerObj.transform, new Vector3(i * 10 - 25, 0, 50))).ToArray();
             spawner.Heli_SpawnPoints = Enumerable.Range(0, 6).Select(i => Spot("HeliSpawn" + i, spawnerObj.transform, new Vector3(i * 10 - 25, 30, 120))).ToArray();
             spawner.Heli_Destination = Enumerable.Range(0, 6).Select(i => Path("HeliPath" + i, spawnerObj.transform, new Vector3(i * 10 - 25, 20, 60))).ToArray();
-            spawner.EnemiesPrefeb = new[] { SoldierPrefab("Soldier_Pistol", 0, 1, bullet), SoldierPrefab("Soldier_Rifle", 2, 1, bullet) };
+            spawner.EnemiesPrefeb = new[] { SoldierPrefab("Soldier", 0, 1, bullet), SoldierPrefab("Soldier", 2, 1, bullet) };
             spawner.StaticEnemiesPrefebs = new[] { SoldierPrefab("Soldier_Static", 2, 4, bullet) };
             spawner.HideEnemies = new[] { SoldierPrefab("Soldier_Hidden", 0, 4, bullet) };
             spawner.Truck = EngineHost.Prefab(() => Go("Truck", null, "Trucks"));

@@ -431,12 +431,10 @@ public class GamePlayController : MonoBehaviour
             {
 
                 GetComponent<AudioSource>().PlayOneShot(click);
-                Time.timeScale = 0;
-                GameObject.Find("Player").SetActive(false);
-                AllAds.Instance.ShowHeyzApp();
-               
-               
             }
+            Time.timeScale = 0;
+            GameObject.Find("Player").SetActive(false);
+            AllAds.Instance.ShowHeyzApp();
             isPause = true;
             GameObject menuObject = Instantiate(pauseMenu);
             menuObject.transform.SetParent(CanvasObj.transform, false);

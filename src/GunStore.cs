@@ -209,7 +209,7 @@ public class GunStore : MonoBehaviour
                 {
                     GameObject popupObj = Instantiate(GC.popup);
                     popupObj.name = "NotEnoughCash";
-                    popupObj.GetComponent<PopUp>().setPopUp("Not Enough Cash", "You have insufficient 'Cash'!\n\nWatch Video Ads to get more cash.", "Watch Ads", "RewardedVideo");
+                    popupObj.GetComponent<PopUp>().setPopUp("Not Enough Cash", "You have insufficient 'Cash'!\n\nWatch Video Ads to get more cash.", "Watch Ads", "FreeSpinVideo");
                     popupObj.gameObject.transform.SetParent(GC.gameObject.transform, false);
                     buyBtn.GetComponent<Image>().sprite = buySprite;
 

@@ -136,6 +136,7 @@ public class UIManager : MonoBehaviour {
 		}
 		// Opens on the highest unlocked level, e.g. a _LevelComp of 4 gives level 3.
 		level = PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason") + PlayerPrefs.GetString("GPSeries") + "_LevelComp") -1;
+		PlayerPrefs.SetInt (PlayerPrefs.GetString ("GPSeason") + PlayerPrefs.GetString ("GPSeries") + "_Level", level);
 		GameData = FindObjectOfType<GameDataReader>();
 		DrawUI(PlayerPrefs.GetString("GPSeason"),PlayerPrefs.GetString("GPSeries"),level);
 		Debug.Log ("Season ====" + PlayerPrefs.GetString ("GPSeason"));
@@ -167,6 +168,22 @@ public class UIManager : MonoBehaviour {
 		PlayerPrefs.SetInt(PlayerPrefs.GetString("GPSeason") + PlayerPrefs.GetString("GPSeries") + "_Level", level);
 		print(PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason") + PlayerPrefs.GetString("GPSeries") + "_Level"));	
 		DrawUI(PlayerPrefs.GetString("GPSeason"),PlayerPrefs.GetString("GPSeries"),level);
+    }
+    /// <summary>
+    /// The season screen's buttons: Snow and Autumn, until their key holds "unlocked", offer their
+    /// unlock instead.
+    /// </summary>
+    public void SelectSeason(string season)
+    {
+		if (!season.Equals ("Spring") && !PlayerPrefs.GetString (season.ToLower ()).Equals ("unlocked")) {
+			GameObject P = Instantiate (GC.popup);
+			P.GetComponent<PopUp> ().setPopUp (season + " Locked", "Unlock " + season + " for 200 Gold?", "UNLOCK", "purchaseSeason" + season);
+			P.gameObject.transform.SetParent (GC.gameObject.transform, false);
+			return;
+		}
+		PlayerPrefs.SetString ("GPSeason", season);
+		GC.OpenMenu ("LevelSelection");
+		Draw (PlayerPrefs.GetString ("GPSeries", "Sniper"));
     }
     public void Draw(string series)
     {

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Example;
 using UnityEngine;
 using Xunit;
@@ -25,6 +26,18 @@ namespace Tests
                 Environment.SetEnvironmentVariable(setting.Split('=')[0], setting.Substring(setting.IndexOf('=') + 1));
             Console.SetError(log);
             UnityEngine.Random.InitState(7);
+            Start();
+        }
+
+        /// <summary>As a new process: the game's static fields back to their defaults, then the host's start.</summary>
+        static void Start()
+        {
+            foreach (Type type in typeof(GameController).Assembly.GetTypes())
+                for (Type t = type; t != null && t.Assembly == type.Assembly; t = t.BaseType)
+                    if (!t.ContainsGenericParameters)
+                        foreach (FieldInfo field in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                            if (!field.IsLiteral && !field.IsInitOnly)
+                                field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
             Host.Start();
         }
 
@@ -32,7 +45,7 @@ namespace Tests
         public void Restart()
         {
             if (!EngineHost.HasQuit) Application.Quit();
-            Host.Start();
+            Start();
         }
 
         /// <summary>Runs the command lines; returns what `show` printed.</summary>
@@ -54,6 +67,38 @@ namespace Tests
         }
 
         public T Find<T>(string path) where T : Component { return GameObject.Find(path).GetComponent<T>(); }
+
+        /// <summary>From the start to the level screen of a season and series.</summary>
+        public string Levels(string season = "Spring", string series = "Sniper")
+        {
+            return Run("frames 5", "send Canvas/ButtonClickActions actionOfButton play_to_levels",
+                "send Canvas/LevelSelection SelectSeason " + season, "send Canvas/LevelSelection Draw " + series, "show");
+        }
+
+        /// <summary>From the level screen into the round.</summary>
+        public void Play()
+        {
+            Run("send Canvas/LevelSelection PlayGame", "wait 0.5");
+            Assert.Equal("GamePlay", Application.loadedLevelName);
+        }
+
+        /// <summary>Kills every enemy as the player's bullets and rockets would, wave after wave, until the round is won and Main is back.</summary>
+        public void Win()
+        {
+            for (int i = 0; i < 40 && Application.loadedLevelName == "GamePlay"; i++)
+            {
+                foreach (Enemy_Controller soldier in UnityEngine.Object.FindObjectsOfType<Enemy_Controller>())
+                    if (!soldier.Dead) soldier.gameObject.SendMessage("Damage", 10);
+                foreach (HumV_Gunner gunner in UnityEngine.Object.FindObjectsOfType<HumV_Gunner>())
+                    if (!gunner.Die_Check) gunner.Die();
+                Run("wait 1");
+            }
+            Run("frames 2");
+            Assert.Equal("Main", Application.loadedLevelName);
+        }
+
+        /// <summary>The popup at the path: its title, message and action.</summary>
+        public PopUp Popup(string path) { return GameObject.Find(path)?.GetComponent<PopUp>(); }
 
         public void Dispose()
         {

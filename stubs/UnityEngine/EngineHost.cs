@@ -51,6 +51,11 @@ namespace UnityEngine
         /// <summary>Forgets every object, scene and timer, for a fresh start of the program.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in live)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             live.Clear(); destroys.Clear(); invokes.Clear(); scenes.Clear();
             loading = false; pendingLoad = null; prefabDepth = 0; frame = 0; HasQuit = false;
             Time.Reset();

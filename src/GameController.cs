@@ -220,10 +220,10 @@ public class GameController : MonoBehaviour {
 				PlayerPrefs.SetInt ("curr_xp", _currXp);
 
 				currentXp = PlayerPrefs.GetInt ("curr_xp");
-				setHeaderUI ("xp", 0);
 				setHeaderUI ("lvl", 1);
 				TextAsset txtAsset = Resources.Load ("CustomData/PlayerLevels") as TextAsset;
 				readingXmlData(txtAsset.text);
+				setHeaderUI ("xp", 0);
 				nextTargetXp = xpNeeded;
 				xpText.text = "" + currentXp + "/" + nextTargetXp;
 				xpBar.fillAmount = ((((float)currentXp)) / ((float)nextTargetXp));

@@ -100,9 +100,26 @@ namespace Tests
         /// <summary>The popup at the path: its title, message and action.</summary>
         public PopUp Popup(string path) { return GameObject.Find(path)?.GetComponent<PopUp>(); }
 
+        /// <summary>Set where the first commit's code is known to throw on the path a test takes.</summary>
+        public bool ExceptionsExpected;
+
+        /// <summary>Whether the menu at Canvas/NAME is the one shown.</summary>
+        public bool Shown(string menu) { return Find<CanvasGroup>("Canvas/" + menu).alpha == 1f; }
+
+        /// <summary>A popup made by the game's own prefab, under the menus, with the given action.</summary>
+        public PopUp NewPopup(string action)
+        {
+            GameObject popup = UnityEngine.Object.Instantiate(UnityEngine.Object.FindObjectOfType<GameController>().popup);
+            popup.name = "Test";
+            popup.transform.SetParent(GameObject.Find("Canvas").transform, false);
+            popup.GetComponent<PopUp>().setPopUp("Test", "", "OK", action);
+            return popup.GetComponent<PopUp>();
+        }
+
         public void Dispose()
         {
             Console.SetError(oldError);
+            if (!ExceptionsExpected) Assert.DoesNotContain("Exception", Log);
             if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
         }
     }

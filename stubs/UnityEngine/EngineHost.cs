@@ -168,8 +168,13 @@ namespace UnityEngine
                 : new[] { withValue ? Convert(value, parameters[0].ParameterType) : parameters[0].HasDefaultValue ? parameters[0].DefaultValue
                     : parameters[0].ParameterType.IsValueType ? Activator.CreateInstance(parameters[0].ParameterType) : null };
             object result;
+            // As in the engine, an exception in a script is logged and the frame goes on.
             try { result = method.Invoke(c, args); }
-            catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogError(e.InnerException);
+                return true;
+            }
             if (result is IEnumerator routine && c is MonoBehaviour mb) StartCoroutine(mb, routine);
             return true;
         }
@@ -255,7 +260,15 @@ namespace UnityEngine
             while (co.stack.Count > 0)
             {
                 IEnumerator top = co.stack.Peek();
-                if (!top.MoveNext())
+                bool more;
+                try { more = top.MoveNext(); }
+                catch (Exception e)
+                {
+                    Debug.LogError(e);
+                    co.stack.Clear();
+                    break;
+                }
+                if (!more)
                 {
                     co.stack.Pop();
                     continue;

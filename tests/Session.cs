@@ -42,11 +42,19 @@ namespace Tests
         }
 
         /// <summary>A restart: the app starts again on the prefs it kept.</summary>
-        public void Restart()
+        public void Restart(Action whileClosed = null)
         {
             if (!EngineHost.HasQuit) Application.Quit();
+            if (whileClosed != null)
+            {
+                whileClosed();
+                PlayerPrefs.Save();
+            }
             Start();
         }
+
+        /// <summary>The DateTime.ToBinary text the game keeps for a time that many hours ago.</summary>
+        public static string HoursAgo(double hours) { return DateTime.Now.AddHours(-hours).ToBinary().ToString(); }
 
         /// <summary>Runs the command lines; returns what `show` printed.</summary>
         public string Run(params string[] lines)

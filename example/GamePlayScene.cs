@@ -83,6 +83,7 @@ namespace Example
             {
                 GameObject go = Go(name, null, tag);
                 go.AddComponent<hoMove>().speed = 20;
+                go.AddComponent<BoxCollider>();
                 if (tag == "Hummer") Mesh("Sand_Level_Design:Humvee", "Untagged", 5, go.transform);
                 if (tag == "Heli") Go("Body", go.transform);
                 GameObject gunnerObj = Go("Gunner", go.transform);
@@ -103,6 +104,7 @@ namespace Example
                 ExplosionObject blast = gunner.Explosion.AddComponent<ExplosionObject>();
                 blast.Prefab = EngineHost.Prefab(() => Go("Debris"));
                 blast.Prefab.AddComponent<Rigidbody>();
+                blast.Prefab.AddComponent<BoxCollider>();
                 blast.Num = 5;
                 blast.Scale = 1;
                 blast.Force = new Vector3(100, 100, 100);

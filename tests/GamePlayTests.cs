@@ -96,7 +96,7 @@ namespace Tests
                 soldier.Call_Player_Pistol_Muzzle();
                 GameObject bullet = Tagged("EnemyBullet").Single();
                 Vector3 towardsPlayer = (GameObject.Find("PlayerBody").transform.position - bullet.transform.position).normalized;
-                Assert.True(Vector3.Dot(bullet.transform.forward, towardsPlayer) > 0.99f);
+                Assert.True(Vector3.Distance(bullet.transform.forward, towardsPlayer) < 0.01f);
 
                 soldier.Damage(4);
                 Assert.Equal(soldier.EnemyType == 0 ? 0.8f : 0.9f, soldier.EnemyLife.transform.localScale.x, 3);
@@ -233,7 +233,7 @@ namespace Tests
                     for (int i = 0; i < 20; i++) game.Run("touch Moved 1000 300");
                 }
                 Assert.Equal(60f, gun.rotationX);
-                Assert.Equal(60f, Quaternion.Angle(Quaternion.identity, gun.transform.localRotation), 1);
+                Assert.Equal(0.866f, gun.transform.forward.x, 2);
 
                 float before = gun.rotationX;
                 game.Run("touch Ended 1000 300", "frames 1", "touch Began 1200 300", "touch Moved 1250 300");

@@ -11,7 +11,6 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public bool isPlaying { get; private set; }
         /// <summary>The one-shot clips played, in order.</summary>
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
@@ -29,7 +28,6 @@ namespace UnityEngine
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out object v) && (bool)v; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
-        public int GetInteger(string name) { return parameters.TryGetValue(name, out object v) ? (int)v : 0; }
     }
 
     public class ParticleSystem : Component
@@ -44,7 +42,6 @@ namespace UnityEngine
     public class Light : Behaviour
     {
         public float intensity = 1f;
-        public Color color = Color.white;
     }
 
     public class Texture : Object { }
@@ -59,7 +56,6 @@ namespace UnityEngine
     public class Renderer : Component
     {
         public Material[] materials = new Material[0];
-        public bool enabled = true;
         public Material material
         {
             get
@@ -87,7 +83,7 @@ namespace UnityEngine
         public static int vSyncCount = 1;
     }
 
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Force, Impulse }
 
     public class Rigidbody : Component
     {
@@ -95,18 +91,11 @@ namespace UnityEngine
         public float mass = 1f;
         public bool useGravity = true;
         public bool freezeRotation;
-        public bool isKinematic;
 
         public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
+            velocity += mode == ForceMode.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
         }
 
         /// <summary>Pushes away from the blast, less with distance, nothing beyond the radius.</summary>
@@ -122,7 +111,7 @@ namespace UnityEngine
 
         void FixedUpdate()
         {
-            if (!isKinematic) transform.position += velocity * Time.fixedDeltaTime;
+            transform.position += velocity * Time.fixedDeltaTime;
         }
     }
 
@@ -158,7 +147,6 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
-        public Vector3 point;
     }
 
     /// <summary>Moves straight towards its destination at its speed; there is no navigation mesh.</summary>

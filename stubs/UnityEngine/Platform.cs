@@ -15,23 +15,18 @@ namespace UnityEngine
     {
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
         public static float timeSinceLevelLoad { get; private set; }
-        public static float realtimeSinceStartup { get; private set; }
-        public static int frameCount { get { return EngineHost.frame; } }
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledDeltaTime = timeSinceLevelLoad = realtimeSinceStartup = 0;
+            time = deltaTime = timeSinceLevelLoad = 0;
             timeScale = 1f;
         }
 
         internal static void Advance(float unscaled)
         {
-            unscaledDeltaTime = unscaled;
-            realtimeSinceStartup += unscaled;
             deltaTime = unscaled * timeScale;
             time += deltaTime;
             timeSinceLevelLoad += deltaTime;
@@ -49,7 +44,7 @@ namespace UnityEngine
         public TouchPhase phase { get; set; }
     }
 
-    public enum KeyCode { None = 0, Escape = 27, Space = 32, Alpha0 = 48, Alpha1 = 49, Alpha2 = 50, Alpha3 = 51 }
+    public enum KeyCode { None = 0, Escape = 27, Alpha1 = 49, Alpha2 = 50 }
 
     public static class Input
     {
@@ -186,7 +181,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.Error.WriteLine(message); }
-        public static void LogWarning(object message) { Console.Error.WriteLine("Warning: " + message); }
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
     }
 

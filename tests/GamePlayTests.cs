@@ -46,6 +46,10 @@ namespace Tests
                 game.Play();
                 Assert.Equal(6, PlayerPrefs.GetInt("CurrentLevel"));
                 Assert.Equal(5, Tagged("Enemy").Length);
+                EnemySpawnerManager spawner = game.Find<EnemySpawnerManager>("EnemySpawner");
+                var area = spawner.spawnpoints[game.Find<WeaponController>("Player").tempo];
+                Assert.Equal(area.Static[0].transform.position, GameObject.Find("Soldier_Static(Clone)").transform.position);
+                Assert.Equal(area.HidenApear[0].transform.position, GameObject.Find("Soldier_Hidden(Clone)").transform.position);
                 Assert.Equal("15", game.Text("Canvas/Remaining"));
                 int kills = 0;
                 while (Application.loadedLevelName == "GamePlay" && kills < 30)
@@ -60,7 +64,7 @@ namespace Tests
                         continue;
                     }
                     kills++;
-                    if (kills == 5) Assert.Single(Tagged("Trucks").Where(t => t.name == "Truck(Clone)"));
+                    if (kills == 5) Assert.Single(Tagged("Trucks"), t => t.name == "Truck(Clone)");
                     if (kills == 7) Assert.Single(Tagged("Hummer"));
                     if (kills == 9) Assert.Single(Tagged("Heli"));
                     if (kills < 19) Assert.Equal(kills.ToString(), game.Text("Canvas/Kills"));
@@ -130,18 +134,20 @@ namespace Tests
                 game.Run("wait 4");
                 Assert.Equal(42, shots.Count);
 
-                var bullet = new GameObject("Bullet") { tag = "Bullet" };
-                EngineHost.Collide(bullet, gunner.gameObject);
+                new GameObject("PlayerBullet") { tag = "Bullet" };
+                new GameObject("bullet_minirocket(Clone)");
+                game.Run("collide PlayerBullet Suv(Clone)/Gunner");
                 Assert.Equal(0.98f, gunner.EnemyLife.transform.localScale.x, 3);
-                EngineHost.Collide(new GameObject("bullet_minirocket(Clone)"), gunner.gameObject);
+                game.Run("collide bullet_minirocket(Clone) Suv(Clone)/Gunner");
                 Assert.True(gunner.Die_Check);
                 Assert.Equal("1", game.Text("Canvas/Kills"));
                 game.Run("wait 2.1");
                 Assert.Equal(5, GameObject.FindObjectsOfType<Rigidbody>().Count(r => r.name == "Debris(Clone)"));
                 Light flash = gunner.Explosion.GetComponent<Light>();
                 Assert.True(flash.intensity < 4);
-                game.Run("wait 1");
+                game.Run("wait 2");
                 Assert.Empty(Tagged("Hummer"));
+                Assert.DoesNotContain(GameObject.FindObjectsOfType<Rigidbody>(), r => r.name == "Debris(Clone)");
             }
         }
 
@@ -179,13 +185,18 @@ namespace Tests
             using (var game = new Session())
             {
                 game.Levels();
-                game.Run("send Canvas/ButtonClickActions setSound false");
                 game.Play();
+                game.Run("send GamePlayController Hud pause", "frames 1");
+                Assert.Equal(0f, Time.timeScale);
+                Assert.Single(game.Find<AudioSource>("GamePlayController").oneShots);
+                game.Run("send Canvas/PauseMenu ClickButton resume", "frames 1");
+
+                PlayerPrefs.SetString("Sounds", "False");
                 game.Run("send GamePlayController Hud pause", "frames 1");
                 Assert.Equal(0f, Time.timeScale);
                 Assert.Null(GameObject.Find("Player"));
                 Assert.True(game.Find<GamePlayController>("GamePlayController").isPause);
-                Assert.Empty(game.Find<AudioSource>("GamePlayController").oneShots);
+                Assert.Single(game.Find<AudioSource>("GamePlayController").oneShots);
 
                 game.Run("send Canvas/PauseMenu ClickButton resume", "frames 1");
                 Assert.Equal(1f, Time.timeScale);

@@ -9,13 +9,6 @@ namespace Tests
 {
     public class MenuTests
     {
-        static string Repo()
-        {
-            string dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "stubs", "MoreGames.xml"))) dir = Path.GetDirectoryName(dir);
-            return dir;
-        }
-
         [Fact]
         public void LaunchFillsTheBarAndLoadsMain()
         {
@@ -235,14 +228,14 @@ namespace Tests
         [Fact]
         public void MoreGamesKeepsTheListsLinksOrLogsTheError()
         {
-            using (var game = new Session("WWW_URL_MAP=https://moregames.example/=file://" + Repo() + "/stubs/"))
+            using (var game = new Session("WWW_URL_MAP=https://moregames.example/=file://" + Session.Repo() + "/stubs/"))
             {
                 game.Run("frames 6");
                 Assert.Equal("https://play.google.com/store/apps/details?id=com.example.featured", PlayerPrefs.GetString("PlayStoreLink"));
                 Assert.Equal("https://play.google.com/store/apps/details?id=com.example.game3", PlayerPrefs.GetString("PlayStoreLink2"));
                 Assert.EndsWith("game2.png", PlayerPrefs.GetString("IconLink1"));
             }
-            using (var game = new Session("WWW_URL_MAP=https://moregames.example/=file://" + Repo() + "/no-such-folder/"))
+            using (var game = new Session("WWW_URL_MAP=https://moregames.example/=file://" + Session.Repo() + "/no-such-folder/"))
             {
                 game.Run("frames 6");
                 Assert.Contains("ERROR: ", game.Log);

@@ -246,8 +246,10 @@ namespace Tests
                 Assert.Equal(600, PlayerPrefs.GetInt("total_cash"));
                 Assert.Equal("Already Claimed", game.Popup("Canvas/TaskClaimedDone").title.text);
 
-                GameConstants.setDailyDeer(5);
-                game.Run("send Canvas BroadcastMessage UpdateRecords");
+                game.Run("send Canvas/ButtonClickActions actionOfButton back", "send Canvas/ButtonClickActions actionOfButton play_to_levels", "send Canvas/LevelSelection SelectSeason Spring");
+                game.Play();
+                game.Win();
+                game.Run("send Canvas/ButtonClickActions actionOfButton game_tasks");
                 Assert.Equal("5/5", game.Text("Canvas/Tasks/DailyTasks/kill_target_Taskday_1/Status"));
                 game.Run("send Canvas/Tasks/DailyTasks/kill_target_Taskday_1 ActionBtn", "frames 30");
                 Assert.Equal(3, PlayerPrefs.GetInt("total_gold"));

@@ -57,7 +57,7 @@ namespace Tests
                     Enemy_Controller soldier = Object.FindObjectsOfType<Enemy_Controller>().FirstOrDefault(s => !s.Dead);
                     HumV_Gunner gunner = Object.FindObjectsOfType<HumV_Gunner>().FirstOrDefault(g => !g.Die_Check);
                     if (gunner != null) gunner.Die();
-                    else if (soldier != null) soldier.SendMessage("Damage", 10);
+                    else if (soldier != null) soldier.gameObject.SendMessage("Damage", 10);
                     else
                     {
                         game.Run("wait 1");
@@ -85,7 +85,7 @@ namespace Tests
             {
                 game.Levels();
                 game.Play();
-                foreach (Enemy_Controller first in Object.FindObjectsOfType<Enemy_Controller>()) first.SendMessage("Damage", 10);
+                foreach (Enemy_Controller first in Object.FindObjectsOfType<Enemy_Controller>()) first.gameObject.SendMessage("Damage", 10);
                 game.Run("wait 3.5");
                 Enemy_Controller soldier = Object.FindObjectsOfType<Enemy_Controller>().First(s => s.name == "Soldier(Clone)");
                 Assert.True(soldier.Alert);

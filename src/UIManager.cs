@@ -134,6 +134,14 @@ public class UIManager : MonoBehaviour {
 		{
 			PlayerPrefs.SetInt("AutumnRifle_Level",1);
 		}
+		if(!PlayerPrefs.HasKey("GPSeason"))
+		{
+			PlayerPrefs.SetString("GPSeason","Spring");
+		}
+		if(!PlayerPrefs.HasKey("GPSeries"))
+		{
+			PlayerPrefs.SetString("GPSeries","Sniper");
+		}
 		// Opens on the highest unlocked level, e.g. a _LevelComp of 4 gives level 3.
 		level = PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason") + PlayerPrefs.GetString("GPSeries") + "_LevelComp") -1;
 		PlayerPrefs.SetInt (PlayerPrefs.GetString ("GPSeason") + PlayerPrefs.GetString ("GPSeries") + "_Level", level);

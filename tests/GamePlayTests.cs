@@ -42,7 +42,6 @@ namespace Tests
             {
                 PlayerPrefs.SetInt("SpringSniper_LevelComp", 7);
                 game.Levels();
-                game.Run("send Canvas/LevelSelection prevLevel");
                 game.Play();
                 Assert.Equal(6, PlayerPrefs.GetInt("CurrentLevel"));
                 Assert.Equal(5, Tagged("Enemy").Length);

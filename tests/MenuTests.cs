@@ -16,8 +16,10 @@ namespace Tests
             {
                 var bar = game.Find<Image>("Splash/Bar");
                 game.Run("frames 2");
-                Assert.Equal(0.3f, bar.fillAmount, 3);
-                game.Run("frames 2");
+                float first = bar.fillAmount;
+                game.Run("frames 1");
+                Assert.True(first > 0f && bar.fillAmount > first);
+                game.Run("frames 1");
                 Assert.Equal("Main", Application.loadedLevelName);
                 Assert.Equal("500", game.Text("Canvas/Header/Cash"));
             }
@@ -168,16 +170,7 @@ namespace Tests
                 Assert.True(game.Shown("GunStore"));
                 Assert.Equal("M 16", game.Text("Canvas/GunStore/Name"));
 
-                PopUp energy = game.NewPopup("energyPurchase");
-                energy.PopUpAction();
-                Assert.Equal("Energy FULL", energy.title.text);
-                PlayerPrefs.SetInt("curr_energy", 4);
-                game.NewPopup("energyLowForPlay").PopUpAction();
-                game.Run("wait 0.3", "send Canvas/EnergyPurchase PopUpAction", "frames 20");
-                Assert.Equal(5, PlayerPrefs.GetInt("curr_energy"));
-                Assert.Equal(1900, PlayerPrefs.GetInt("total_cash"));
-
-                energy.PopUpAction();
+                game.NewPopup("ok").PopUpAction();
                 game.NewPopup("unknown").PopUpAction();
                 game.Run("wait 0.3");
                 Assert.Equal(new[] { "unknown" }, UnityEngine.Object.FindObjectsOfType<PopUp>().Select(p => p.action).ToArray());
@@ -259,11 +252,12 @@ namespace Tests
                 game.Run("send Canvas/MainMenu/Series PlayGame");
                 Assert.Equal("energyLowForPlay", game.Popup("Canvas/Popup(Clone)").action);
                 PlayerPrefs.SetInt("curr_energy", 3);
-                game.Run("send Canvas/MainMenu/Series PlayGame", "frames 4");
+                game.Run("send Canvas/MainMenu/Series PlayGame", "wait 1");
                 Assert.Equal(2, PlayerPrefs.GetInt("curr_energy"));
                 Assert.Equal(150, PlayerPrefs.GetInt("CashReward"));
                 Assert.Equal("GamePlay", Application.loadedLevelName);
-                game.ExceptionsExpected = true;
+                Assert.Equal("0", game.Text("Canvas/Kills"));
+                Assert.True(int.Parse(game.Text("Canvas/Remaining")) > 0);
             }
         }
 

@@ -174,7 +174,6 @@ namespace Tests
                 Assert.Equal("Remaining Spins  1", game.Text("Canvas/DailySpin/Spins"));
                 Assert.Null(game.Text("Canvas/DailySpin/BuyPanel/Timer/Hours"));
                 game.Run("send Canvas/DailySpin ButtonPressed Play", "wait 3.5");
-                string prize = game.Text("Canvas/DailySpin/Reward/Prize");
                 Assert.Equal("Remaining Spins  0", game.Text("Canvas/DailySpin/Spins"));
                 game.Run("send Canvas/DailySpin rewardOK", "frames 2");
                 Assert.Equal("23", game.Text("Canvas/DailySpin/BuyPanel/Timer/Hours"));

@@ -166,6 +166,7 @@ namespace Example
             GamePlayController gpc = controllerObj.AddComponent<GamePlayController>();
             gpc.click = Sound("click");
             gpc.Musics = Add<AudioSource>("Music");
+            gpc.Musics.clip = Sound("gameplay_music");
             gpc.pauseMenu = PauseMenuPrefab();
             gpc.LoadingObj = LoadingPrefab();
             gpc.CanvasObj = canvas.gameObject;
@@ -217,8 +218,8 @@ namespace Example
             EconomyManager economy = economyObj.AddComponent<EconomyManager>();
             economy.economymanager = new[]
             {
-                Economy(1, 2, 2, 1), Economy(2, 2, 2, 1), Economy(3, 2, 3, 1),
-                Economy(4, 3, 3, 1), Economy(5, 3, 3, 2), Economy(6, 3, 3, 2),
+                Economy(1, 2, 2, 1), Economy(2, 2, 3, 1), Economy(3, 2, 3, 2),
+                Economy(4, 3, 3, 1), Economy(5, 2, 5, 2), Economy(6, 2, 6, 2),
             };
             economy.LevelXPThreshold = new[] { 0, 100, 250, 500, 1000, 2000, 4000, 8000, 16000, 32000 };
             GameObject won = Inactive(UI("WonPopup", canvas, 600, 400));
@@ -250,7 +251,7 @@ namespace Example
                 float x = (a - 1) * 40;
                 return new EnemySpawnerManager.SpawnPoints
                 {
-                    Covers = Enumerable.Range(0, 4).Select(i => Spot("Cover" + i, area, new Vector3(x + 4 * i - 6, 0, 30))).ToArray(),
+                    Covers = Enumerable.Range(0, 7).Select(i => Spot("Cover" + i, area, new Vector3(x + 4 * i - 6, 0, 30))).ToArray(),
                     Static = Enumerable.Range(0, 2).Select(i => Spot("Static" + i, area, new Vector3(x + 8 * i - 4, 4, 40))).ToArray(),
                     HidenApear = new[] { Spot("Hidden0", area, new Vector3(x, 0, 35)) },
                     SpawnAgainPoint = Spot("SpawnAgain", area, new Vector3(x, 0, 60)),
@@ -264,7 +265,7 @@ namespace Example
             spawner.Heli_Destination = Enumerable.Range(0, 6).Select(i => Path("HeliPath" + i, spawnerObj.transform, new Vector3(i * 10 - 25, 20, 60))).ToArray();
             spawner.EnemiesPrefeb = new[] { SoldierPrefab("Soldier", 0, 1, bullet), SoldierPrefab("Soldier", 2, 1, bullet) };
             spawner.StaticEnemiesPrefebs = new[] { SoldierPrefab("Soldier_Static", 2, 4, bullet) };
-            spawner.HideEnemies = new[] { SoldierPrefab("Soldier_Hidden", 0, 4, bullet) };
+            spawner.HideEnemies = new[] { SoldierPrefab("Soldier_Hidden", 0, 2, bullet) };
             spawner.Truck = EngineHost.Prefab(() => Go("Truck", null, "Trucks"));
             spawner.Truck.AddComponent<hoMove>().speed = 20;
             spawner.Suv = VehiclePrefab("Suv", "Hummer", bullet);

@@ -103,12 +103,19 @@ namespace Example
 
         static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
-        /// <summary>The screen: every visible Text with its object's path.</summary>
+        static bool OnScreen(Component c) { return c.gameObject.activeInHierarchy && Visible(c.transform); }
+
+        /// <summary>The screen: every visible Text, then every visible Image (sprite and fill), then every playing AudioSource, each with its object's path.</summary>
         public static string Show()
         {
             var screen = new StringBuilder("--- " + Application.loadedLevelName + "\n");
-            foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.gameObject.activeInHierarchy && Visible(t.transform)))
+            foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(OnScreen))
                 screen.Append(PathOf(text.transform)).Append(": ").Append(text.text.Replace("\n", " / ")).Append('\n');
+            foreach (Image image in UnityEngine.Object.FindObjectsOfType<Image>().Where(OnScreen))
+                screen.Append(PathOf(image.transform)).Append(": image ").Append(image.sprite == null ? "none" : image.sprite.name)
+                    .Append(' ').Append(image.fillAmount.ToString("0.00", CultureInfo.InvariantCulture)).Append('\n');
+            foreach (AudioSource audio in UnityEngine.Object.FindObjectsOfType<AudioSource>().Where(a => a.isPlaying && a.gameObject.activeInHierarchy))
+                screen.Append(PathOf(audio.transform)).Append(": playing ").Append(audio.clip == null ? "none" : audio.clip.name).Append('\n');
             return screen.ToString();
         }
 

@@ -175,6 +175,7 @@ namespace Example
             actions.Sounds = UI("Sounds", M("Settings")).AddComponent<Toggle>();
             actions.Musics = UI("Musics", M("Settings")).AddComponent<Toggle>();
             actions.MusicSource = Add<AudioSource>("Music");
+            actions.MusicSource.clip = Sound("menu_music");
             GameObject dataPath = UI("DataPathTest", M("Settings"), 600, 400);
             dataPath.AddComponent<DataPathTest>().CallBack = Label("CallBack", dataPath.transform);
 

@@ -42,14 +42,15 @@ namespace Tests
             {
                 PlayerPrefs.SetInt("SpringSniper_LevelComp", 7);
                 game.Levels();
+                string objective = game.Text("Canvas/LevelSelection/Objective");
                 game.Play();
                 Assert.Equal(6, PlayerPrefs.GetInt("CurrentLevel"));
-                Assert.Equal(5, Tagged("Enemy").Length);
+                Assert.Equal(8, Tagged("Enemy").Length);
                 EnemySpawnerManager spawner = game.Find<EnemySpawnerManager>("EnemySpawner");
                 var area = spawner.spawnpoints[game.Find<WeaponController>("Player").tempo];
                 Assert.Equal(area.Static[0].transform.position, GameObject.Find("Soldier_Static(Clone)").transform.position);
                 Assert.Equal(area.HidenApear[0].transform.position, GameObject.Find("Soldier_Hidden(Clone)").transform.position);
-                Assert.Equal("15", game.Text("Canvas/Remaining"));
+                Assert.Equal(new string(objective.Where(char.IsDigit).ToArray()), game.Text("Canvas/Remaining"));
                 int kills = 0;
                 while (Application.loadedLevelName == "GamePlay" && kills < 30)
                 {
@@ -63,13 +64,13 @@ namespace Tests
                         continue;
                     }
                     kills++;
-                    if (kills == 5) Assert.Single(Tagged("Trucks"), t => t.name == "Truck(Clone)");
+                    if (kills == 8) Assert.Single(Tagged("Trucks"), t => t.name == "Truck(Clone)");
                     if (kills == 7) Assert.Single(Tagged("Hummer"));
                     if (kills == 9) Assert.Single(Tagged("Heli"));
-                    if (kills < 19) Assert.Equal(kills.ToString(), game.Text("Canvas/Kills"));
+                    if (kills < 20) Assert.Equal(kills.ToString(), game.Text("Canvas/Kills"));
                     game.Run("frames 1");
                 }
-                Assert.Equal(19, kills);
+                Assert.Equal(20, kills);
                 Assert.Equal(7, PlayerPrefs.GetInt("CurrentLevel"));
                 game.Run("wait 6");
                 Assert.Equal("GameUp", PlayerPrefs.GetString("GameStatus"));

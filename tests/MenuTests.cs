@@ -221,14 +221,15 @@ namespace Tests
         [Fact]
         public void MoreGamesKeepsTheListsLinksOrLogsTheError()
         {
-            using (var game = new Session("WWW_URL_MAP=https://moregames.example/=file://" + Session.Repo() + "/stubs/"))
+            using (var game = new Session())
             {
                 game.Run("frames 6");
+                Assert.DoesNotContain("ERROR", game.Log);
                 Assert.Equal("https://play.google.com/store/apps/details?id=com.example.featured", PlayerPrefs.GetString("PlayStoreLink"));
                 Assert.Equal("https://play.google.com/store/apps/details?id=com.example.game3", PlayerPrefs.GetString("PlayStoreLink2"));
                 Assert.EndsWith("game2.png", PlayerPrefs.GetString("IconLink1"));
             }
-            using (var game = new Session("WWW_URL_MAP=https://moregames.example/=file://" + Session.Repo() + "/no-such-folder/"))
+            using (var game = new Session("WWW_URL_MAP=https://moregames.example/=file:///no-such-folder/"))
             {
                 game.Run("frames 6");
                 Assert.Contains("ERROR: ", game.Log);

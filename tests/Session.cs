@@ -22,7 +22,6 @@ namespace Tests
             foreach (string name in new[] { "WWW_URL_MAP", "ANDROID_LAUNCH_NOTIFICATION_ID", "GOOGLE_PLAY_ACCOUNT", "UNITY_INTERNET_REACHABILITY", "UNITY_DATA_PATH", "UNITY_STREAMING_ASSETS_PATH" })
                 Environment.SetEnvironmentVariable(name, null);
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", DataPath);
-            Environment.SetEnvironmentVariable("WWW_URL_MAP", "https://moregames.example/=file://" + Repo() + "/stubs/");
             foreach (string setting in settings)
                 Environment.SetEnvironmentVariable(setting.Split('=')[0], setting.Substring(setting.IndexOf('=') + 1));
             Console.SetError(log);
@@ -40,14 +39,6 @@ namespace Tests
                             if (!field.IsLiteral && !field.IsInitOnly)
                                 field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
             Host.Start();
-        }
-
-        /// <summary>The checkout, where stubs/ holds the more-games file.</summary>
-        public static string Repo()
-        {
-            string dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "stubs", "MoreGames.xml"))) dir = Path.GetDirectoryName(dir);
-            return dir;
         }
 
         /// <summary>A restart: the app starts again on the prefs it kept.</summary>
@@ -104,9 +95,10 @@ namespace Tests
         {
             for (int i = 0; i < 40 && Application.loadedLevelName == "GamePlay"; i++)
             {
+                HumV_Gunner[] gunners = UnityEngine.Object.FindObjectsOfType<HumV_Gunner>();
                 foreach (Enemy_Controller soldier in UnityEngine.Object.FindObjectsOfType<Enemy_Controller>())
                     if (!soldier.Dead) soldier.gameObject.SendMessage("Damage", 10);
-                foreach (HumV_Gunner gunner in UnityEngine.Object.FindObjectsOfType<HumV_Gunner>())
+                foreach (HumV_Gunner gunner in gunners)
                     if (!gunner.Die_Check) gunner.Die();
                 Run("wait 1");
             }

@@ -11,6 +11,7 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
+        public AudioClip clip;
         public bool isPlaying { get; private set; }
         /// <summary>The one-shot clips played, in order.</summary>
         public readonly List<AudioClip> oneShots = new List<AudioClip>();
@@ -32,6 +33,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
+        public AudioClip clip;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Play(bool withChildren) { isPlaying = true; }

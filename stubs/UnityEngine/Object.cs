@@ -86,7 +86,6 @@ namespace UnityEngine
                 if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
 
-        public bool activeSelf { get { return self; } }
         public bool activeInHierarchy
         {
             get { return self && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }

@@ -150,7 +150,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteKey(string key) { Values.Remove(key); }
-        public static void DeleteAll() { Values.Clear(); }
 
         public static void SetInt(string key, int value) { Values[key] = value; }
         public static void SetFloat(string key, float value) { Values[key] = value; }
@@ -184,7 +183,8 @@ namespace UnityEngine
         public static void LogError(object message) { Console.Error.WriteLine("Error: " + message); }
     }
 
-    /// <summary>A real request (http, https, file). The setting WWW_URL_MAP ("prefix=replacement;...") maps an address prefix to another.</summary>
+    /// <summary>A real request (http, https, file). The setting WWW_URL_MAP ("prefix=replacement;...") maps an address prefix to another;
+    /// with none, the more-games address is served from the file beside the program (stubs/MoreGames.xml).</summary>
     public class WWW
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
@@ -204,7 +204,8 @@ namespace UnityEngine
 
         static string Map(string url)
         {
-            foreach (string rule in (Environment.GetEnvironmentVariable("WWW_URL_MAP") ?? "").Split(';'))
+            string map = Environment.GetEnvironmentVariable("WWW_URL_MAP");
+            foreach (string rule in (string.IsNullOrEmpty(map) ? "https://moregames.example/=file://" + AppContext.BaseDirectory : map).Split(';'))
             {
                 int eq = rule.IndexOf('=');
                 if (eq > 0 && url.StartsWith(rule.Substring(0, eq))) return rule.Substring(eq + 1) + url.Substring(eq);

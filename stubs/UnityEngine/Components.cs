@@ -33,7 +33,6 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public AudioClip clip;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Play(bool withChildren) { isPlaying = true; }

@@ -82,7 +82,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string Setting(string name, string fallback)
+        internal static string Setting(string name, string fallback)
         {
             string value = Environment.GetEnvironmentVariable(name);
             return string.IsNullOrEmpty(value) ? fallback : value;
@@ -204,8 +204,7 @@ namespace UnityEngine
 
         static string Map(string url)
         {
-            string map = Environment.GetEnvironmentVariable("WWW_URL_MAP");
-            foreach (string rule in (string.IsNullOrEmpty(map) ? "https://moregames.example/=file://" + AppContext.BaseDirectory : map).Split(';'))
+            foreach (string rule in Application.Setting("WWW_URL_MAP", "https://moregames.example/=file://" + AppContext.BaseDirectory).Split(';'))
             {
                 int eq = rule.IndexOf('=');
                 if (eq > 0 && url.StartsWith(rule.Substring(0, eq))) return rule.Substring(eq + 1) + url.Substring(eq);

@@ -180,7 +180,7 @@ namespace Example
             gpc.progressTxt = Label("TargetLabel", canvas);
             gpc.scoreTxt = Label("Score", canvas);
             FadeOut fade = UI("FadeOut", canvas).AddComponent<FadeOut>();
-            fade.gameObject.AddComponent<CanvasGroup>().alpha = 0;
+            fade.gameObject.AddComponent<CanvasGroup>().alpha = 1;
             fade.fadeOut = true;
             fade.speed = 0.5f;
 

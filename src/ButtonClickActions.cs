@@ -113,7 +113,10 @@ public class ButtonClickActions : MonoBehaviour
         }
         else if (btn_type == "play_to_levels")
         {
-            googleAnalytics.LogScreen("Season Selection Screen");
+            if (googleAnalytics != null)
+            {
+                googleAnalytics.LogScreen("Season Selection Screen");
+            }
             click();
             GC.OpenMenu("SeasonSelection");
         }

@@ -94,13 +94,14 @@ public class DailySpinUIController : MonoBehaviour
         }
 
 
-        // While the free spin is locked, shows time left as 23 h, 59 min and 60 s minus the
-        // manager's counts; e.g. 5, 10 and 20 show 18:49:40.
+        // While the free spin is locked, shows time left as 24 h minus the manager's counts;
+        // e.g. 5, 10 and 20 show 18:49:40, and 5, 10 and 0 show 18:50:0.
         if (!manager.isSpinAvailable)
         {
-            HR.text = (23 - manager.hours()).ToString();
-            Min.text = ":" + (59 - manager.Min()).ToString();
-            Sec.text = ":" + (60 - manager.Sec()).ToString();
+            int left = 86400 - (manager.hours() * 3600 + manager.Min() * 60 + manager.Sec());
+            HR.text = (left / 3600).ToString();
+            Min.text = ":" + (left / 60 % 60).ToString();
+            Sec.text = ":" + (left % 60).ToString();
 
 
             FreeSpinPanel.SetActive(false);
@@ -222,7 +223,8 @@ public class DailySpinUIController : MonoBehaviour
     }
 
     /// <summary>
-    /// id is the wheel segment; 6, 7 and unknown ids grant nothing and leave rewardText2 as it was.
+    /// id is the wheel segment; 6 and 7 grant nothing and say so, unknown ids grant nothing and
+    /// leave rewardText2 as it was.
     /// </summary>
     void showRewardPopUp(int id)
     {
@@ -254,12 +256,14 @@ public class DailySpinUIController : MonoBehaviour
                 PlayerPrefs.SetInt("Medkit", PlayerPrefs.GetInt("Medkit") + 1);
                 break;
             case 7:
+                rewardText2.text = "Better luck next time";
                 break;
             case 8:
                 rewardText2.text = "you have got 5 Gold";
                 storeManager.addCoins(5);
                 break;
             case 6:
+                rewardText2.text = "Better luck next time";
                 break;
         }
         rewardPanel.SetActive(true);

@@ -146,8 +146,8 @@ public class DailyTaskComponent : MonoBehaviour {
                         if (PlayerPrefs.GetString(((UnityEngine.Object)gameObject).name).Equals("NotDone"))
                         {
                             PlayerPrefs.SetString(((UnityEngine.Object)gameObject).name, "Done");
+                            Sound(Completed);
                         }
-                        Sound(Completed);
                         OnCompletedUI();
                         isKilled = true;
                     }

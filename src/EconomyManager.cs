@@ -68,8 +68,8 @@ public class EconomyManager : MonoBehaviour {
 			PlayerPrefs.SetInt ("XPLevel",1);
 		}
 
-		Debug.Log ("Current Level = "+PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason")+PlayerPrefs.GetString("GPSeries")+"_Level"));
-		SetCurrentLevel(PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason")+PlayerPrefs.GetString("GPSeries")+"_Level"));
+		Debug.Log ("Current Level = "+PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason")+PlayerPrefs.GetString("GPSeries")+"_Level",1));
+		SetCurrentLevel(PlayerPrefs.GetInt(PlayerPrefs.GetString("GPSeason")+PlayerPrefs.GetString("GPSeries")+"_Level",1));
 	}
 	protected static EconomyManager _instance;
 	public static EconomyManager Instance{ 

@@ -183,7 +183,7 @@ public class Enemy_Controller : MonoBehaviour
         {
             if (Alert)
             {
-                StopCoroutine(Move());
+                StopCoroutine("Move");
                 Enemy_Anim.SetBool("MoveForward", false);
 
                 switch (EnemyDestination)
@@ -194,6 +194,7 @@ public class Enemy_Controller : MonoBehaviour
                             EnemySoldier_Nav.enabled = true;
                             OnAlert = true;
                         }
+                        Enemy0_Behavior();
                         break;
                         
                     case 1:
@@ -206,7 +207,10 @@ public class Enemy_Controller : MonoBehaviour
 			            if (!OnAlert)
 			            {
 				            EnemySoldier_Nav.enabled = true;
-				            EnemySoldier_Nav.SetDestination(Des_Pos.transform.position);
+				            if (Des_Pos != null)
+				            {
+					            EnemySoldier_Nav.SetDestination(Des_Pos.transform.position);
+				            }
 				            OnAlert = true;
 			            }
 			            EnemySoldier_Nav.stoppingDistance = 0.8f;
@@ -257,7 +261,7 @@ public class Enemy_Controller : MonoBehaviour
     void MovementWalk_Controller()
     {
         MoveFro = true;
-        StartCoroutine(Move());
+        StartCoroutine("Move");
     }
 
     IEnumerator Move()

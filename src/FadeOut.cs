@@ -12,7 +12,7 @@ public class FadeOut : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		if(fadeOut){
-			cg.alpha += Time.deltaTime*speed;
+			cg.alpha -= Time.deltaTime*speed;
 		}
 		if(fadeIn){
 			cg.alpha += Time.deltaTime*speed;

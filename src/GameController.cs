@@ -388,7 +388,7 @@ public class GameController : MonoBehaviour {
 		cashCurrent = PlayerPrefs.GetInt ("total_cash");
 		cashTarget = PlayerPrefs.GetInt ("total_cash") + inc;
 		isCashUpdated = true;
-		cashValue = inc;
+		cashValue += inc;
 		CashEffect.Play ();
 	}
 
@@ -397,7 +397,7 @@ public class GameController : MonoBehaviour {
 		isCounter = true;
 		goldCurrent = PlayerPrefs.GetInt ("total_gold");
 		goldTarget = PlayerPrefs.GetInt ("total_gold") + inc;
-		goldValue = inc;
+		goldValue += inc;
 		isGoldUpdated = true;
 		GoldEffect.Play ();
 

@@ -244,8 +244,7 @@ public class GameDataReader : MonoBehaviour
 					this.Rabits = int.Parse(xmlEleNode.InnerText);
 				}
 				else if(xmlEleNode.Name.Equals("time")){
-					// float.Parse uses the current culture's decimal separator.
-					this.LevelTime = float.Parse(xmlEleNode.InnerText);
+					this.LevelTime = float.Parse(xmlEleNode.InnerText, System.Globalization.CultureInfo.InvariantCulture);
 				}
 			}
 

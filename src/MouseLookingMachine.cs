@@ -19,7 +19,7 @@ public class MouseLookingMachine : MonoBehaviour {
 	public float rotationY = 0F;
 	float rotationXtemp=0F;
 	float rotationYtemp=0F;
-	Quaternion originalRotation;
+	Quaternion originalRotation = Quaternion.identity;
 	float stunY=0F;
     public GameObject Rotation;
 

@@ -37,12 +37,12 @@ public class NotificationManager : MonoBehaviour
         {
             DontDestroyOnLoad(this.gameObject);
             isLoaded = true;
+            SA_Singleton<AndroidNotificationManager>.instance.OnNotificationIdLoaded += OnNotificationIdLoaded;
+            SA_Singleton<AndroidNotificationManager>.instance.LocadAppLaunchNotificationId();
         }
         else
         {
             Destroy(this.gameObject);
-            SA_Singleton<AndroidNotificationManager>.instance.OnNotificationIdLoaded += OnNotificationIdLoaded;
-            SA_Singleton<AndroidNotificationManager>.instance.LocadAppLaunchNotificationId();
         }
     }
     void OnNotificationIdLoaded(int notificationid)

@@ -173,6 +173,7 @@ public class PopUp : MonoBehaviour {
 		} else {
 			Destroy (gameObject, 0.2f);
 		}
+		action = "";
 	}
 
 }

@@ -17,7 +17,7 @@ public class Singleton<T> : MonoBehaviour where T : class
     {
         get
         {
-            if (Singleton<T>._instance == null)
+            if ((Singleton<T>._instance as MonoBehaviour) == null)
             {
                 // Without an instance, T is added to one shared persistent object.
                 Singleton<T>._instance = SingletonManager.gameObject.AddComponent(typeof(T)) as T;

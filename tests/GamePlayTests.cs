@@ -284,7 +284,7 @@ namespace Tests
                 Assert.True(body.velocity.x > 0);
                 Assert.Equal(Vector3.zero, farBody.velocity);
 
-                Assert.True(game.Find<CanvasGroup>("Canvas/FadeOut").alpha > 0.5f);
+                Assert.True(game.Find<CanvasGroup>("Canvas/FadeOut").alpha < 0.5f);
             }
         }
 
@@ -340,6 +340,9 @@ namespace Tests
                 Assert.True(done);
                 game.Run("send Canvas/ButtonClickActions actionOfButton leaderboard", "frames 1");
                 Assert.Same(single, GameControllerSingleton.Instance);
+                UnityEngine.Object.Destroy(single);
+                game.Run("frames 1");
+                Assert.True(GameControllerSingleton.Instance);
             }
         }
     }

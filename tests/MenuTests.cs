@@ -152,10 +152,10 @@ namespace Tests
                 Assert.Contains("OpenURL https://play.google.com/store/apps/dev?id=", game.Log);
 
                 game.NewPopup("addreward").PopUpAction();
-                game.Run("frames 20");
                 game.NewPopup("addcash1400").PopUpAction();
-                game.Run("frames 200");
+                game.Run("send Canvas UpdateGold 3", "send Canvas UpdateGold 2", "frames 200");
                 Assert.Equal(2000, PlayerPrefs.GetInt("total_cash"));
+                Assert.Equal(6, PlayerPrefs.GetInt("total_gold"));
                 Assert.Equal("2000", game.Text("Canvas/Header/Cash"));
                 Assert.Equal("NotDone", PlayerPrefs.GetString("Login"));
 
@@ -183,6 +183,9 @@ namespace Tests
             using (var game = new Session("ANDROID_LAUNCH_NOTIFICATION_ID=3"))
             {
                 game.Levels();
+                Assert.Equal("addcash600", game.Popup("Canvas/DailyBonus").action);
+                game.Run("send Canvas/DailyBonus PopUpAction", "frames 80");
+                Assert.Equal(1100, PlayerPrefs.GetInt("total_cash"));
                 game.Run("pause");
                 Assert.Equal(7, AndroidNotificationManager.Instance.Scheduled.Count);
                 game.Run("resume");
@@ -192,9 +195,7 @@ namespace Tests
                 game.Run("pause");
                 Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8 }, AndroidNotificationManager.Instance.Scheduled.Select(n => n.Id).ToArray());
                 game.Run("resume", "send GamePlayController pauseButtonsAction main", "frames 5");
-                Assert.Equal("addcash600", game.Popup("Canvas/DailyBonus").action);
-                game.Run("send Canvas/DailyBonus PopUpAction", "frames 80");
-                Assert.Equal(1100, PlayerPrefs.GetInt("total_cash"));
+                Assert.Null(game.Popup("Canvas/DailyBonus"));
             }
         }
 

@@ -176,8 +176,8 @@ namespace Tests
                 game.Run("send Canvas/DailySpin ButtonPressed Play", "wait 3.5");
                 Assert.Equal("Remaining Spins  0", game.Text("Canvas/DailySpin/Spins"));
                 game.Run("send Canvas/DailySpin rewardOK", "frames 2");
-                Assert.Equal("23", game.Text("Canvas/DailySpin/BuyPanel/Timer/Hours"));
-                Assert.Equal(":59", game.Text("Canvas/DailySpin/BuyPanel/Timer/Minutes"));
+                Assert.Equal("24", game.Text("Canvas/DailySpin/BuyPanel/Timer/Hours"));
+                Assert.Equal(":0", game.Text("Canvas/DailySpin/BuyPanel/Timer/Minutes"));
                 Assert.True(PlayerPrefs.HasKey("LastSpin"));
 
                 game.Run("send Canvas/DailySpin ButtonPressed buySpin");
@@ -209,6 +209,7 @@ namespace Tests
                 foreach (var (id, c, g, m, k) in expected)
                 {
                     panel.spinComplete(id, false);
+                    Assert.Equal(c + g + m + k > 0, panel.rewardText2.text.Contains("got"));
                     cash += c; gold += g; missiles += m; medkits += k;
                     Assert.Equal(cash, PlayerPrefs.GetInt("total_cash"));
                     Assert.Equal(gold, PlayerPrefs.GetInt("total_gold"));

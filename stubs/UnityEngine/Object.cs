@@ -235,7 +235,14 @@ namespace UnityEngine
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         public Coroutine StartCoroutine(IEnumerator routine) { return EngineHost.StartCoroutine(this, routine); }
+        public Coroutine StartCoroutine(string methodName)
+        {
+            Coroutine co = StartCoroutine((IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
+            co.name = methodName;
+            return co;
+        }
         public void StopCoroutine(IEnumerator routine) { coroutines.RemoveAll(c => c.root == routine); }
+        public void StopCoroutine(string methodName) { coroutines.RemoveAll(c => c.name == methodName); }
         public void StopCoroutine(Coroutine routine) { coroutines.Remove(routine); }
         public void StopAllCoroutines() { coroutines.Clear(); }
         public void Invoke(string methodName, float time) { EngineHost.ScheduleInvoke(this, methodName, time); }

@@ -16,12 +16,12 @@ public class ButtonClickActions : MonoBehaviour
     void Awake()
     {
 
-        if (!(PlayerPrefs.HasKey("Sounds")))
+        if (!PlayerPrefs.HasKey("Sounds"))
         {
             PlayerPrefs.SetString("Sounds", "True");
             
         }
-        if (!(PlayerPrefs.HasKey("Musics")))
+        if (!PlayerPrefs.HasKey("Musics"))
         {
             PlayerPrefs.SetString("Musics", "True");
 
@@ -288,7 +288,7 @@ public class ButtonClickActions : MonoBehaviour
         else if (btn_type=="PopUpBeforeVideo")
         {
             click();
-            GameObject cc=(GameObject)GameObject.Instantiate(GC.popup);
+            GameObject cc=GameObject.Instantiate(GC.popup);
             cc.name="WatchVideo";
             cc.GetComponent<PopUp>().setPopUp("Watch Video!", "Watch Video and get reward of 100 Cash", "Watch Now", "FreeSpinVideo");
 			cc.gameObject.transform.SetParent(GC.gameObject.transform, false);
@@ -316,7 +316,7 @@ public class ButtonClickActions : MonoBehaviour
     }
     public void Show_P_Popup()
     {
-        GameObject cc = (GameObject)GameObject.Instantiate(GC.popup);
+        GameObject cc = GameObject.Instantiate(GC.popup);
         cc.name = "Purchased";
         cc.GetComponent<PopUp>().setPopUp("Purchased", "Item has been Purchased", "Back", "Close_PopPup");
 		cc.transform.SetParent(GC.gameObject.transform, false);
@@ -326,7 +326,7 @@ public class ButtonClickActions : MonoBehaviour
     }
     public void Show_PF_Popup()
     {
-        GameObject cc = (GameObject)GameObject.Instantiate(GC.popup);
+        GameObject cc = GameObject.Instantiate(GC.popup);
         cc.name = "Purchased_Failed";
         cc.GetComponent<PopUp>().setPopUp("Warning", "Not Enough Gold/Cash to Purchase Item", "More Gold/Cash", "Close_PopPup_Open_Store");
 		cc.transform.SetParent(GC.gameObject.transform, false);

@@ -52,20 +52,20 @@ public class DailyTaskComponent : MonoBehaviour {
         if (PlayerPrefs.GetString("Sounds").Equals("True"))
         {
             GetComponent<AudioSource>().PlayOneShot(aud);
-            print("Name Sound of  : " + ((UnityEngine.Object)gameObject).name);
+            print("Name Sound of  : " + gameObject.name);
         }
     }
 	// Update is called once per frame
 	void Update () {
         if (isTime)
         {
-            if (PlayerPrefs.GetString(((UnityEngine.Object)gameObject).name).Equals("Done")) 
+            if (PlayerPrefs.GetString(gameObject.name).Equals("Done")) 
             {
                 OnCompletedUI();
                 btn.interactable = true;
                 isTime = false;
             }
-            else if (PlayerPrefs.GetString(((UnityEngine.Object)gameObject).name).Equals("Claimed"))
+            else if (PlayerPrefs.GetString(gameObject.name).Equals("Claimed"))
             {
                 Text btnText = btn.GetComponentInChildren<Text>();
                 PlayerPrefs.SetInt("TotalDailyTask", PlayerPrefs.GetInt("TotalDailyTask") - 1);
@@ -85,9 +85,9 @@ public class DailyTaskComponent : MonoBehaviour {
                 if (timer <= 0)
                 {
                     isTime = false;
-                    if (PlayerPrefs.GetString(((UnityEngine.Object)gameObject).name).Equals("NotDone"))
+                    if (PlayerPrefs.GetString(gameObject.name).Equals("NotDone"))
                     {
-                        PlayerPrefs.SetString(((UnityEngine.Object)gameObject).name, "Done");
+                        PlayerPrefs.SetString(gameObject.name, "Done");
                         Text btnText = btn.GetComponentInChildren<Text>();
                         btnText.text = "Claim";
                         Sound(Completed);
@@ -120,7 +120,7 @@ public class DailyTaskComponent : MonoBehaviour {
     {
         if (taskType.Equals("kill_target"))
         {
-            if (PlayerPrefs.GetString(((UnityEngine.Object)gameObject).name).Equals("Claimed"))
+            if (PlayerPrefs.GetString(gameObject.name).Equals("Claimed"))
             {
                 taskStatus.text = totalKill.ToString() + "/" + totalKill.ToString();
                 Text btnText = btn.GetComponentInChildren<Text>();
@@ -143,9 +143,9 @@ public class DailyTaskComponent : MonoBehaviour {
                     {
                         taskStatus.text = totalKill.ToString() + "/" + totalKill.ToString();
 
-                        if (PlayerPrefs.GetString(((UnityEngine.Object)gameObject).name).Equals("NotDone"))
+                        if (PlayerPrefs.GetString(gameObject.name).Equals("NotDone"))
                         {
-                            PlayerPrefs.SetString(((UnityEngine.Object)gameObject).name, "Done");
+                            PlayerPrefs.SetString(gameObject.name, "Done");
                             Sound(Completed);
                         }
                         OnCompletedUI();
@@ -192,20 +192,18 @@ public class DailyTaskComponent : MonoBehaviour {
     {
         Sound(clicked);
         print(PlayerPrefs.GetInt("TotalDailyTask"));
-        if (PlayerPrefs.GetString(((UnityEngine.Object)gameObject).name).Equals("NotDone"))
+        if (PlayerPrefs.GetString(gameObject.name).Equals("NotDone"))
         {
             GameController GC = GameObject.FindObjectOfType<GameController>();
-            GameObject goPros = GC.popup;
-            GameObject popupObject = ((GameObject)GameObject.Instantiate(goPros));
+            GameObject popupObject = GameObject.Instantiate(GC.popup);
             popupObject.name = "TaskNotDone";
             popupObject.GetComponent<PopUp>().setPopUp("Task is in progress!", "Complete it to claim your reward.", "OK", "ok");
 			popupObject.gameObject.transform.SetParent(GC.gameObject.transform, false);
         }
-        else if (PlayerPrefs.GetString(((UnityEngine.Object)gameObject).name).Equals("Claimed"))
+        else if (PlayerPrefs.GetString(gameObject.name).Equals("Claimed"))
         {
             GameController GC = GameObject.FindObjectOfType<GameController>();
-            GameObject goPros = GC.popup;
-            GameObject popupObject = ((GameObject)GameObject.Instantiate(goPros));
+            GameObject popupObject = GameObject.Instantiate(GC.popup);
             if (PlayerPrefs.GetInt("TotalDailyTask") <= 0)
             {
                 popupObject.GetComponent<PopUp>().setPopUp("Already Claimed", "You have claimed this reward \n already Come back tomorrow for more", "OK", "ok");
@@ -218,11 +216,10 @@ public class DailyTaskComponent : MonoBehaviour {
             popupObject.gameObject.transform.SetParent(GC.gameObject.transform, false);
             print("Total daily tasks : _ "+PlayerPrefs.GetString("DailyTaskAll") +" _ "+ PlayerPrefs.GetInt("TotalDailyTask").ToString());
         }
-        else if (PlayerPrefs.GetString(((UnityEngine.Object)gameObject).name).Equals("Done"))
+        else if (PlayerPrefs.GetString(gameObject.name).Equals("Done"))
         {
             GameController GC = GameObject.FindObjectOfType<GameController>();
-            GameObject goPros = GC.popup;
-            GameObject popupObject = ((GameObject)GameObject.Instantiate(goPros));
+            GameObject popupObject = GameObject.Instantiate(GC.popup);
             if (rewardType == "cash")
             {
                 GC.UpdateCash(rewardValue);
@@ -242,7 +239,7 @@ public class DailyTaskComponent : MonoBehaviour {
             Sound(Collected);
             Text btnText = btn.GetComponentInChildren<Text>();
             btnText.text = "Claimed!";
-            PlayerPrefs.SetString(((UnityEngine.Object)gameObject).name, "Claimed");
+            PlayerPrefs.SetString(gameObject.name, "Claimed");
             PlayerPrefs.SetInt("TotalDailyTask", PlayerPrefs.GetInt("TotalDailyTask") - 1);
             if (PlayerPrefs.GetInt("TotalDailyTask") <= 0)
             {

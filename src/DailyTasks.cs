@@ -25,7 +25,7 @@ public class DailyTasks : MonoBehaviour
 	
 	private void checkDay()
     {
-        if (!(PlayerPrefs.HasKey("NowDate")))
+        if (!PlayerPrefs.HasKey("NowDate"))
         {
             PlayerPrefs.SetString("NowDate", DateTime.Now.ToBinary().ToString());
         }
@@ -76,7 +76,7 @@ public class DailyTasks : MonoBehaviour
         }
 
         TextAsset file = Resources.Load("CustomData/Tasks")as TextAsset;
-        readingData(file.text.ToString());
+        readingData(file.text);
         for (int i = 1; i <= 8; i++)
         {
             if (i == 8 && PlayerPrefs.GetString("Day").Equals("day_"+i.ToString()))
@@ -154,11 +154,11 @@ public class DailyTasks : MonoBehaviour
                     {
                         XmlNode subtemp = subNode.ChildNodes.Item(j).ChildNodes.Item(k);
                         if (subtemp.Name == "title")
-                            title[j] = subtemp.InnerText.ToString();
+                            title[j] = subtemp.InnerText;
                         else if (subtemp.Name == "task_type")
-                            task_type[j] = subtemp.InnerText.ToString();
+                            task_type[j] = subtemp.InnerText;
                         else if (subtemp.Name == "reward_type")
-                            reward_type[j] = subtemp.InnerText.ToString();
+                            reward_type[j] = subtemp.InnerText;
                         else if (subtemp.Name == "task_target")
                             task_target[j] = int.Parse(subtemp.InnerText);
                         else if (subtemp.Name == "reward_value")
@@ -200,11 +200,11 @@ public class DailyTasks : MonoBehaviour
 
             if (task_type[i] == "timer")
             {
-                GameObject newItem = (GameObject)Instantiate(itemPrefab);
+                GameObject newItem = Instantiate(itemPrefab);
                 newItem.name =  task_type[i] + "_Task" + PlayerPrefs.GetString("Day");
-                if (!PlayerPrefs.HasKey(((UnityEngine.Object)newItem.gameObject).name))
+                if (!PlayerPrefs.HasKey(newItem.gameObject.name))
                 {
-                    PlayerPrefs.SetString(((UnityEngine.Object)newItem.gameObject).name, "NotDone");
+                    PlayerPrefs.SetString(newItem.gameObject.name, "NotDone");
                 }
                 newItem.transform.SetParent(gameObject.transform, false);
                 RectTransform rectTransform = newItem.GetComponent<RectTransform>();
@@ -224,12 +224,12 @@ public class DailyTasks : MonoBehaviour
             }
             else if (task_type[i] == "kill_target")
             {
-                GameObject newItem = (GameObject)Instantiate(itemPrefab);
+                GameObject newItem = Instantiate(itemPrefab);
                 newItem.name = task_type[i] + "_Task" + PlayerPrefs.GetString("Day");
                 newItem.transform.SetParent(gameObject.transform);
-                if (!PlayerPrefs.HasKey(((UnityEngine.Object)newItem.gameObject).name))
+                if (!PlayerPrefs.HasKey(newItem.gameObject.name))
                 {
-                    PlayerPrefs.SetString(((UnityEngine.Object)newItem.gameObject).name, "NotDone");
+                    PlayerPrefs.SetString(newItem.gameObject.name, "NotDone");
                 }
                 RectTransform rectTransform = newItem.GetComponent<RectTransform>();
                 float x = -containerRectTransform.rect.width / 2 + width * (i % columnCount);

@@ -70,7 +70,7 @@ public class Enemy_Controller : MonoBehaviour
         PlayerBodyRuntime = Player;
         PlayerBody = PlayerBodyRuntime;
         EnemySoldier_Nav = gameObject.GetComponent<UnityEngine.NavMeshAgent>();
-        if ((EnemySoldier_Nav != null))
+        if (EnemySoldier_Nav != null)
             EnemySoldier_Nav.speed = 12;
 
         FirstTime = true;
@@ -428,7 +428,7 @@ public class Enemy_Controller : MonoBehaviour
             {
                 PistolMuzzleFlash.SetActive(true);
             }
-            var B = Instantiate(Bullet, EnemyNosel.transform.position, (Quaternion.identity)) as GameObject;
+            var B = Instantiate(Bullet, EnemyNosel.transform.position, Quaternion.identity) as GameObject;
             B.tag = "EnemyBullet";
             B.transform.LookAt(PlayerBody.transform.position);
              if (PlayerPrefs.GetString ("Sounds").Equals ("True")) {
@@ -455,7 +455,7 @@ public class Enemy_Controller : MonoBehaviour
         if (!Dead && PlayerBodyRuntime.name == "PlayerBody")
         {
             RifleMuzzleFlash.SetActive(true);
-            var B = Instantiate(Bullet, EnemyNosel.transform.position, (Quaternion.identity)) as GameObject;
+            var B = Instantiate(Bullet, EnemyNosel.transform.position, Quaternion.identity) as GameObject;
             switch (EnemyType)
             {
                 case 2:
@@ -535,7 +535,7 @@ public class Enemy_Controller : MonoBehaviour
         if(gameObject !=null)
             Destroy(gameObject, 2);
 
-        gameObject.GetComponent<Enemy_Controller>().enabled = false;
+        enabled = false;
         gameObject.GetComponent<BoxCollider>().enabled = false;
         if (EnemySoldier_Nav != null)
             EnemySoldier_Nav.enabled = false;
@@ -546,7 +546,6 @@ public class Enemy_Controller : MonoBehaviour
             gameObject.GetComponent<AudioSource>().PlayOneShot(EnemyDie[Random.Range(0, 4)]);
         }
         DieCheck = true;
-        GamePlayController gpc = (GamePlayController)FindObjectOfType(typeof(GamePlayController));
         GameConstants.setDailyDeer(1);
         GameConstants.setGameDeer();
         Destroy(DeadBody_Weapon[EnemyType]);

@@ -68,15 +68,15 @@ public class GameAchievement : MonoBehaviour {
 				XmlNode _insideNode = node.ChildNodes.Item(j);
 				if( _insideNode.Name == "title")
 				{
-					title[i] = _insideNode.InnerText.ToString();
+					title[i] = _insideNode.InnerText;
 				}
 				else if( _insideNode.Name == "task_type")
 				{
-					task_type[i] = _insideNode.InnerText.ToString();
+					task_type[i] = _insideNode.InnerText;
 				}
 				else if( _insideNode.Name == "reward_type")
 				{
-					reward_type[i] = _insideNode.InnerText.ToString();
+					reward_type[i] = _insideNode.InnerText;
 				}
 				else if( _insideNode.Name == "task_target")
 				{
@@ -103,7 +103,7 @@ public class GameAchievement : MonoBehaviour {
 		float _item_height     = _itemPrefabRect.rect.height * _width_to_height ;
 		
 		//height
-		int rowCount = (int) size / columnCount;
+		int rowCount = size / columnCount;
 		if (size % columnCount > 0) {
 			rowCount ++;
 		}
@@ -118,7 +118,7 @@ public class GameAchievement : MonoBehaviour {
 				j++;
 			}
 			
-			GameObject newItem = GameObject.Instantiate (itemPrefab) as GameObject;
+			GameObject newItem = GameObject.Instantiate (itemPrefab);
 			newItem.name = task_type[i]+"_Achi";
 			newItem.transform.SetParent (this.gameObject.transform , false);
 			

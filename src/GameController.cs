@@ -102,12 +102,12 @@ public class GameController : MonoBehaviour {
 
 		if (PlayerPrefs.GetString ("GameStatus").Equals ("GameUp")) {
 			OpenMenu ("LevelSelection");
-			GameObject gameObject_GameUp = Instantiate (GameUp) as GameObject;
+			GameObject gameObject_GameUp = Instantiate (GameUp);
 			gameObject_GameUp.name = "GameUp Menu";
 			gameObject_GameUp.transform.SetParent (this.gameObject.transform, false);
         } else if (PlayerPrefs.GetString ("GameStatus").Equals ("GameOver")) {
 			OpenMenu ("LevelSelection");
-			GameObject gameObject_GameOver = Instantiate (GameOver) as GameObject;
+			GameObject gameObject_GameOver = Instantiate (GameOver);
 			gameObject_GameOver.name = "GameUp Menu";
 			gameObject_GameOver.transform.SetParent (this.gameObject.transform, false);
         }
@@ -212,7 +212,7 @@ public class GameController : MonoBehaviour {
 
 			nextTargetXp = xpNeeded;
 			xpText.text = "" + currentXp + "/" + nextTargetXp;
-			xpBar.fillAmount = ((((float)currentXp)) / ((float)nextTargetXp));
+			xpBar.fillAmount = (float)currentXp / nextTargetXp;
 
 			//IF YOU LEVELED UP
 			if (currentXp >= nextTargetXp) {
@@ -226,7 +226,7 @@ public class GameController : MonoBehaviour {
 				setHeaderUI ("xp", 0);
 				nextTargetXp = xpNeeded;
 				xpText.text = "" + currentXp + "/" + nextTargetXp;
-				xpBar.fillAmount = ((((float)currentXp)) / ((float)nextTargetXp));
+				xpBar.fillAmount = (float)currentXp / nextTargetXp;
 			}
 				
 		}
@@ -247,7 +247,7 @@ public class GameController : MonoBehaviour {
 				currentEnergy = PlayerPrefs.GetInt ("curr_energy");
 				setHeaderUI ("energy", 0);
 			}
-			energyBar.fillAmount = ((((float)currentEnergy)) / ((float)TotalEnergy));
+			energyBar.fillAmount = (float)currentEnergy / TotalEnergy;
 		}
 		if (type == "score") {
 			PlayerPrefs.SetInt ("player_score", PlayerPrefs.GetInt ("player_score") + value);

@@ -118,11 +118,11 @@ public class GameDataReader : MonoBehaviour
 			{
 				XmlNode gunElementNode = gunNode.ChildNodes.Item(j);
 				if (gunElementNode.Name.Equals("name")) {
-					Name = gunElementNode.InnerText.ToString();
+					Name = gunElementNode.InnerText;
 				} else if (gunElementNode.Name.Equals("price_value")) {
 					Price = int.Parse(gunElementNode.InnerText);
 				} else if (gunElementNode.Name.Equals("price_type")) {
-					PriceType = gunElementNode.InnerText.ToString();
+					PriceType = gunElementNode.InnerText;
 				} else if (gunElementNode.Name.Equals("clip")) {
 					Clip = int.Parse(gunElementNode.InnerText);
 				} else if (gunElementNode.Name.Equals("accuracy")) {
@@ -214,7 +214,7 @@ public class GameDataReader : MonoBehaviour
 				if(xmlEleNode.Name.Equals("number")){
 					this.levelNo = int.Parse(xmlEleNode.InnerText);
 				}else if(xmlEleNode.Name.Equals("objective")){
-					this.Objective = xmlEleNode.InnerText.ToString();
+					this.Objective = xmlEleNode.InnerText;
 				}
 				else if(xmlEleNode.Name.Equals("reward_gold")){
 					this.GoldReward = int.Parse(xmlEleNode.InnerText);
@@ -223,10 +223,10 @@ public class GameDataReader : MonoBehaviour
 					this.CashReward = int.Parse(xmlEleNode.InnerText);
 				}
 				else if(xmlEleNode.Name.Equals("gun")){
-					this.Gun = xmlEleNode.InnerText.ToString();
+					this.Gun = xmlEleNode.InnerText;
 				}
 				else if(xmlEleNode.Name.Equals("weather")){
-					this.Weather = xmlEleNode.InnerText.ToString();
+					this.Weather = xmlEleNode.InnerText;
 				}
 				else if(xmlEleNode.Name.Equals("xp")){
 					this.Xp = int.Parse(xmlEleNode.InnerText);

@@ -49,7 +49,7 @@ public class NotificationManager : MonoBehaviour
     {
         if (notificationid > 0 && notificationid < 8)
         {
-            GameObject _popup = Instantiate(GameObject.FindObjectOfType<GameController>().popup) as GameObject;
+            GameObject _popup = Instantiate(GameObject.FindObjectOfType<GameController>().popup);
             _popup.name = "DailyBonus";
             _popup.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);
             _popup.GetComponent<PopUp>().setPopUp("Daily Bonus", "You got a daily bonus of " + (notificationid*200).ToString() + " Cash.\nCome back tomorrow for more...", "COLLECT REWARD", "addcash" + (notificationid * 200).ToString());
@@ -66,7 +66,7 @@ public class NotificationManager : MonoBehaviour
     {
         PlayerPrefs.SetInt("curr_energy", 10);
         GameObject.FindObjectOfType<GameController>().UpdateEnergy(0);
-        GameObject _popup = Instantiate(GameObject.FindObjectOfType<GameController>().popup) as GameObject;
+        GameObject _popup = Instantiate(GameObject.FindObjectOfType<GameController>().popup);
         _popup.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);
         _popup.GetComponent<PopUp>().setPopUp("Energy FULL", "Get Back into the Action.", "OK", "ok");
     }
@@ -89,7 +89,7 @@ public class NotificationManager : MonoBehaviour
         {
             PlayerPrefs.SetInt("curr_energy", 10);
             GameObject.FindObjectOfType<GameController>().UpdateEnergy(0);
-            GameObject _popup = Instantiate(GameObject.FindObjectOfType<GameController>().popup) as GameObject;
+            GameObject _popup = Instantiate(GameObject.FindObjectOfType<GameController>().popup);
             _popup.gameObject.transform.SetParent(GameObject.FindObjectOfType<GameController>().gameObject.transform, false);
             _popup.GetComponent<PopUp>().setPopUp("Energy FULL", "Get Back into the Action.", "OK", "ok");
         }

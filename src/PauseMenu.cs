@@ -49,13 +49,13 @@ public class PauseMenu : MonoBehaviour
         else if (name.Equals("replay"))
         {
             Time.timeScale = 1;
-            GameObject.FindObjectOfType<GamePlayController>().GetComponent<GamePlayController>().pauseButtonsAction("replay");
+            GameObject.FindObjectOfType<GamePlayController>().pauseButtonsAction("replay");
             AllAds.Instance.ShowInterstitialAd();
         }
         else if (name.Equals("main"))
         {
             Time.timeScale = 1;
-            GameObject.FindObjectOfType<GamePlayController>().GetComponent<GamePlayController>().pauseButtonsAction("main");
+            GameObject.FindObjectOfType<GamePlayController>().pauseButtonsAction("main");
             AllAds.Instance.ShowInterstitialAd();
 
         }

@@ -85,8 +85,8 @@ public class PlayModes : MonoBehaviour
     }
     public void Start()
     {
-        GS = GameObject.FindObjectOfType<GunStore>().GetComponent<GunStore>();
-        GC = GameObject.FindObjectOfType<GameController>().GetComponent<GameController>();
+        GS = GameObject.FindObjectOfType<GunStore>();
+        GC = GameObject.FindObjectOfType<GameController>();
 
         TextAsset dataAsset1 = Resources.Load("CustomData/RifleSeries") as TextAsset;
         readingDataRifle(dataAsset1.text);
@@ -194,7 +194,7 @@ public class PlayModes : MonoBehaviour
                 if (node.Name == "objective")
                 {
 
-                    GameSeries[0].level_objectives[i] = node.InnerText.ToString();
+                    GameSeries[0].level_objectives[i] = node.InnerText;
 
                 }
                 if (node.Name == "reward_cash")
@@ -213,14 +213,14 @@ public class PlayModes : MonoBehaviour
                 if (node.Name == "gun")
                 {
 
-                    GameSeries[0].level_gun_type[i] = node.InnerText.ToString();
+                    GameSeries[0].level_gun_type[i] = node.InnerText;
 
                 }
 
                 if (node.Name == "weather")
                 {
 
-                    GameSeries[0].weatherName = node.InnerText.ToString();
+                    GameSeries[0].weatherName = node.InnerText;
 
                 }
 
@@ -252,8 +252,8 @@ public class PlayModes : MonoBehaviour
 
         if (PlayerPrefs.GetInt("curr_energy") <= 0)
         {
-            GC = GameObject.FindObjectOfType<GameController>().GetComponent<GameController>();
-            GameObject _popup = Instantiate(GC.popup) as GameObject;
+            GC = GameObject.FindObjectOfType<GameController>();
+            GameObject _popup = Instantiate(GC.popup);
             _popup.GetComponent<PopUp>().setPopUp("Low Energy", "Do you want to Fill energy? or wait for 15 minutes!", "PURCHASE", "energyLowForPlay");
             _popup.gameObject.transform.SetParent(GC.gameObject.transform, false);
 
@@ -275,7 +275,7 @@ public class PlayModes : MonoBehaviour
                 PlayerPrefs.SetInt("XpReward", GameSeries[1].xp[PlayerPrefs.GetInt("CurrentShotgunLevel") - 1]);
             }
             GC.UpdateEnergy(1);
-            GameObject container = Instantiate(LoadingObj) as GameObject;
+            GameObject container = Instantiate(LoadingObj);
             container.GetComponent<Loading>().levelName("GamePlay");
             container.gameObject.transform.SetParent(GC.gameObject.transform, false);
 
@@ -372,7 +372,7 @@ public class PlayModes : MonoBehaviour
                 if (node.Name == "objective")
                 {
 
-                    GameSeries[1].level_objectives[i] = node.InnerText.ToString();
+                    GameSeries[1].level_objectives[i] = node.InnerText;
 
                 }
                 if (node.Name == "reward_cash")
@@ -391,14 +391,14 @@ public class PlayModes : MonoBehaviour
                 if (node.Name == "gun")
                 {
 
-                    GameSeries[1].level_gun_type[i] = node.InnerText.ToString();
+                    GameSeries[1].level_gun_type[i] = node.InnerText;
 
                 }
 
                 if (node.Name == "weather")
                 {
 
-                    GameSeries[1].weatherName = node.InnerText.ToString();
+                    GameSeries[1].weatherName = node.InnerText;
 
                 }
                 if (node.Name == "xp")

@@ -79,26 +79,26 @@ public class PopUp : MonoBehaviour {
 					setPopUp ("Energy FULL", "Complete Your Mission Now!", "OK", "ok");
 				} else {
 					// Spends 100 cash for 1 energy.
-					FindObjectOfType<GameController> ().GetComponent<GameController> ().UpdateCash (-100);
-					FindObjectOfType<GameController> ().GetComponent<GameController> ().EnergyAdd (1);
+					FindObjectOfType<GameController> ().UpdateCash (-100);
+					FindObjectOfType<GameController> ().EnergyAdd (1);
 					closePopUp ();
 				}
 			}
 		} else if (action.Equals ("nogold")) {
-			FindObjectOfType<GameController> ().GetComponent<GameController> ().OpenMenu ("GameStore");
-			FindObjectOfType<InappStore> ().GetComponent<InappStore> ().showPack ("GoldPacks");
+			FindObjectOfType<GameController> ().OpenMenu ("GameStore");
+			FindObjectOfType<InappStore> ().showPack ("GoldPacks");
 			closePopUp ();
 		} else if (action.Equals ("addreward")) {
-			FindObjectOfType<GameController> ().GetComponent<GameController> ().UpdateCash (100);
+			FindObjectOfType<GameController> ().UpdateCash (100);
 			closePopUp ();
 		} else if (action.Equals ("nocash")) {
-			FindObjectOfType<GameController> ().GetComponent<GameController> ().OpenMenu ("GameStore");
-			FindObjectOfType<InappStore> ().GetComponent<InappStore> ().showPack ("CashPacks");
+			FindObjectOfType<GameController> ().OpenMenu ("GameStore");
+			FindObjectOfType<InappStore> ().showPack ("CashPacks");
 			closePopUp ();
 		} else if (action.Equals ("purchaseSeasonAutumn")) {
 			// Unlocking costs 200 gold; the season key then holds "unlocked".
 			if (PlayerPrefs.GetInt ("total_gold") >= 200) {
-				FindObjectOfType<GameController> ().GetComponent<GameController> ().UpdateGold (-200);
+				FindObjectOfType<GameController> ().UpdateGold (-200);
 				PlayerPrefs.SetString ("autumn", "unlocked");
 				closePopUp ();
 			} else {
@@ -123,31 +123,31 @@ public class PopUp : MonoBehaviour {
 			}
 		} else if (action.Equals ("addcash200")) {
 			// Every addcash reward also sets "Login" back to "NotDone".
-			FindObjectOfType<GameController> ().GetComponent<GameController> ().UpdateCash (200);
+			FindObjectOfType<GameController> ().UpdateCash (200);
 			PlayerPrefs.SetString ("Login", "NotDone");
 			closePopUp ();
 		} else if (action.Equals ("addcash400")) {
-			FindObjectOfType<GameController> ().GetComponent<GameController> ().UpdateCash (400);
+			FindObjectOfType<GameController> ().UpdateCash (400);
 			PlayerPrefs.SetString ("Login", "NotDone");
 			closePopUp ();
 		} else if (action.Equals ("addcash600")) {
-			FindObjectOfType<GameController> ().GetComponent<GameController> ().UpdateCash (600);
+			FindObjectOfType<GameController> ().UpdateCash (600);
 			PlayerPrefs.SetString ("Login", "NotDone");
 			closePopUp ();
 		} else if (action.Equals ("addcash800")) {
-			FindObjectOfType<GameController> ().GetComponent<GameController> ().UpdateCash (800);
+			FindObjectOfType<GameController> ().UpdateCash (800);
 			PlayerPrefs.SetString ("Login", "NotDone");
 			closePopUp ();
 		} else if (action.Equals ("addcash1000")) {
-			FindObjectOfType<GameController> ().GetComponent<GameController> ().UpdateCash (1000);
+			FindObjectOfType<GameController> ().UpdateCash (1000);
 			PlayerPrefs.SetString ("Login", "NotDone");
 			closePopUp ();
 		} else if (action.Equals ("addcash1200")) {
-			FindObjectOfType<GameController> ().GetComponent<GameController> ().UpdateCash (1200);
+			FindObjectOfType<GameController> ().UpdateCash (1200);
 			PlayerPrefs.SetString ("Login", "NotDone");
 			closePopUp ();
 		} else if (action.Equals ("addcash1400")) {
-			FindObjectOfType<GameController> ().GetComponent<GameController> ().UpdateCash (1400);
+			FindObjectOfType<GameController> ().UpdateCash (1400);
 			PlayerPrefs.SetString ("Login", "NotDone");
 			closePopUp ();
 		} else if (action.Equals ("AK 47") || action.Equals ("M 16") || action.Equals ("HK MP5") || action.Equals ("M 107") || action.Equals ("MK 11") || action.Equals ("M4A 1")) {

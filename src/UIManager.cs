@@ -212,7 +212,7 @@ public class UIManager : MonoBehaviour {
 			return;
 		} 
 		if(PlayerPrefs.GetInt("curr_energy") <= 0){
-			GC = FindObjectOfType<GameController>().GetComponent<GameController>();
+			GC = FindObjectOfType<GameController>();
 			GameObject P = Instantiate (GC.popup);
 			P.GetComponent<PopUp> ().setPopUp ("Low Energy", "Do you want to Fill energy? or wait for 15 minutes!", "PURCHASE", "energyLowForPlay");
 			P.gameObject.transform.SetParent (GC.gameObject.transform, false);
@@ -304,7 +304,7 @@ public class UIManager : MonoBehaviour {
                                     LEVEL_STATUS.text = " ";
                                     // The progress bar is level position over series size, e.g.
                                     // level 3 of 10 gives 0.3.
-                                    STATUS_BAR.fillAmount = ((float)GameData.AllSeason[i].listOfSeries[j].listOfLevels[k].levelNo) / ((float)GameData.AllSeason[i].listOfSeries[j].listOfLevels.Count);
+                                    STATUS_BAR.fillAmount = (float)GameData.AllSeason[i].listOfSeries[j].listOfLevels[k].levelNo / GameData.AllSeason[i].listOfSeries[j].listOfLevels.Count;
                                 }   
                                 else
                                 {

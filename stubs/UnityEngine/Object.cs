@@ -38,7 +38,6 @@ namespace UnityEngine
             if (go) go.transform.root.gameObject.kept = true;
         }
 
-        public static Object Instantiate(Object original) { return EngineHost.Clone(original, null, null); }
         public static T Instantiate<T>(T original) where T : Object { return (T)EngineHost.Clone(original, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
         {

@@ -317,9 +317,7 @@ public class ProbabilityController {
             probabilities[i] = items[i].Percent;
         }
 
-        int choice = GetRandom(probabilities);
-
-        return choice;
+        return GetRandom(probabilities);
     }
 
     /// <summary>

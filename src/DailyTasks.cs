@@ -30,8 +30,7 @@ public class DailyTasks : MonoBehaviour
             PlayerPrefs.SetString("NowDate", DateTime.Now.ToBinary().ToString());
         }
         currentDate=DateTime.Now;
-        long temp = Convert.ToInt64(PlayerPrefs.GetString("NowDate"));
-        DateTime OldDate= DateTime.FromBinary(temp);
+        DateTime OldDate= DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("NowDate")));
         Difference = currentDate.Subtract(OldDate);
         if (Difference.Days >= 1)
         {
@@ -42,7 +41,7 @@ public class DailyTasks : MonoBehaviour
                 PlayerPrefs.SetString("DailyTaskAll", "NotDone");
                 for (int i = 1; i <= 8; i++)
                 {
-                    if (PlayerPrefs.GetString("Day") == "day_" + (i).ToString() && i != 8)
+                    if (PlayerPrefs.GetString("Day") == "day_" + i.ToString() && i != 8)
                     {
                         PlayerPrefs.SetString("Day", "day_" + (i + 1).ToString());
                         break;
@@ -85,9 +84,9 @@ public class DailyTasks : MonoBehaviour
                 day.text = "Day 1";
                 break;
             }
-            else if (PlayerPrefs.GetString("Day") == "day_" + (i).ToString())
+            else if (PlayerPrefs.GetString("Day") == "day_" + i.ToString())
             {
-                day.text = "Day " + (i).ToString();
+                day.text = "Day " + i.ToString();
             }
         }
 

@@ -468,8 +468,7 @@ public class Enemy_Controller : MonoBehaviour
             }
             B.tag = "EnemyBullet";
             B.transform.LookAt(PlayerBody.transform.position);
-            int rand = Random.Range(0, 3);
-            switch (rand)
+            switch (Random.Range(0, 3))
             {
                 case 0:
                     B.transform.Rotate(1, 0, 0);

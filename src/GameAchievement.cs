@@ -52,15 +52,14 @@ public class GameAchievement : MonoBehaviour {
 		_xml.LoadXml (file);
 		
 		XmlNode levels = _xml.LastChild.LastChild;
-		int tmpSize = levels.ChildNodes.Count;
-		size = tmpSize;
+		size = levels.ChildNodes.Count;
 		title = new string[size];
 		task_type = new string[size];
 		reward_type = new string[size];
 		task_target = new int[size];
 		reward_value = new int[size];
 
-		for (int i = 0; i<tmpSize; i++) {
+		for (int i = 0; i<size; i++) {
 			XmlNode node = levels.ChildNodes.Item(i);
 			int nodeCounts = node.ChildNodes.Count;
 			for(int j=0; j< nodeCounts ; j++)

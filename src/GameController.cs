@@ -84,7 +84,7 @@ public class GameController : MonoBehaviour {
 			Instance = this;
 
 		//Constructor will be called only if we create any instance to it... So we are creating the instance here
-		GameConstants _initializer = new GameConstants ();
+		new GameConstants ();
 
 		setDefaultGamePrefs ();
 
@@ -216,8 +216,7 @@ public class GameController : MonoBehaviour {
 
 			//IF YOU LEVELED UP
 			if (currentXp >= nextTargetXp) {
-				int _currXp = currentXp - nextTargetXp;
-				PlayerPrefs.SetInt ("curr_xp", _currXp);
+				PlayerPrefs.SetInt ("curr_xp", currentXp - nextTargetXp);
 
 				currentXp = PlayerPrefs.GetInt ("curr_xp");
 				setHeaderUI ("lvl", 1);

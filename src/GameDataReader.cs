@@ -75,8 +75,7 @@ public class GameDataReader : MonoBehaviour
 		for (int i = 0; i < n.ChildNodes.Count;i++)
 		{
 			XmlNode newsn = n.ChildNodes.Item(i);
-			GunStore G = new GunStore(newsn);
-			AllGuns.Add(G);
+			AllGuns.Add(new GunStore(newsn));
 		}
 	}
 
@@ -149,8 +148,7 @@ public class GameDataReader : MonoBehaviour
             for (int j = 0; j < SeasonDataNode.LastChild.ChildNodes.Count; j++)
             {
                 XmlNode s = SeasonDataNode.LastChild.ChildNodes.Item(j);
-                Series se = new Series(s);
-                this.listOfSeries.Add(se);
+                this.listOfSeries.Add(new Series(s));
             }
         }
         /// <summary>
@@ -175,8 +173,7 @@ public class GameDataReader : MonoBehaviour
             for (int j = 0; j < seriesNode.ChildNodes.Count; j++)
             {
                 XmlNode l = seriesNode.ChildNodes.Item(j);
-                Levels L = new Levels(l);
-                listOfLevels.Add(L);
+                listOfLevels.Add(new Levels(l));
             }
         }
         /// <summary>

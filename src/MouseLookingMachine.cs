@@ -206,8 +206,7 @@ public class MouseLookingMachine : MonoBehaviour {
             // at 4.5 × deltaTime per frame.
             gameObject.transform.localRotation = originalRotation * xQuaternion *yQuaternion;
             OtherObject.transform.localRotation = gameObject.transform.localRotation;
-            Quaternion tt = transform.rotation;
-            Cam.transform.rotation = Quaternion.Slerp(Cam.transform.rotation, tt, Time.deltaTime * 4.5f);
+            Cam.transform.rotation = Quaternion.Slerp(Cam.transform.rotation, transform.rotation, Time.deltaTime * 4.5f);
         }
         else
         {

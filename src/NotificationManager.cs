@@ -21,8 +21,7 @@ public class NotificationManager : MonoBehaviour
 
         currentDate = System.DateTime.Now;
 
-        long temp = Convert.ToInt64(PlayerPrefs.GetString("NowDate"));
-        DateTime oldDate = DateTime.FromBinary(temp);
+        DateTime oldDate = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("NowDate")));
         print("oldDate: " + oldDate);
 
 
@@ -79,8 +78,7 @@ public class NotificationManager : MonoBehaviour
 
         currentDate = System.DateTime.Now;
 
-        long temp = Convert.ToInt64(PlayerPrefs.GetString("NowDate"));
-        DateTime oldDate = DateTime.FromBinary(temp);
+        DateTime oldDate = DateTime.FromBinary(Convert.ToInt64(PlayerPrefs.GetString("NowDate")));
         print("oldDate: " + oldDate);
 
 

@@ -56,29 +56,22 @@ public class SceneManager : MonoBehaviour {
 
             Terrain.GetComponent<MeshRenderer>().material.mainTexture = TerrainTexture[0];
 
-            int i = 0;
 			foreach (GameObject s in Buildings)
             {
-				Buildings[i].GetComponent<MeshRenderer>().material.mainTexture = Buildings_Texture[0];
-                i += 1;
+				s.GetComponent<MeshRenderer>().material.mainTexture = Buildings_Texture[0];
             }
-            int j = 0;
 
             foreach (GameObject s in Walls)
             {
-				Walls[j].GetComponent<MeshRenderer>().material.mainTexture = Walls_Texture[0];
-                j += 1;
+				s.GetComponent<MeshRenderer>().material.mainTexture = Walls_Texture[0];
             }
-
-            int k = 0;
 
             foreach (GameObject s in Ruins)
             {
 				// Ruins meshes need at least two material slots; both get the same texture.
 				// Reading materials gives each renderer its own material copies.
-				Ruins[k].GetComponent<MeshRenderer>().materials[0].mainTexture = Ruins_Textures[0];
-				Ruins[k].GetComponent<MeshRenderer>().materials[1].mainTexture = Ruins_Textures[0];
-                k += 1;
+				s.GetComponent<MeshRenderer>().materials[0].mainTexture = Ruins_Textures[0];
+				s.GetComponent<MeshRenderer>().materials[1].mainTexture = Ruins_Textures[0];
             }
 
             Change_SuvTexture(0);
@@ -93,26 +86,20 @@ public class SceneManager : MonoBehaviour {
 
             Terrain.GetComponent<MeshRenderer>().material.mainTexture = TerrainTexture[1];
 
-            int l = 0;
             foreach (GameObject s in Buildings)
             {
-				Buildings[l].GetComponent<MeshRenderer>().material.mainTexture = Buildings_Texture[1];
-                l += 1;
+				s.GetComponent<MeshRenderer>().material.mainTexture = Buildings_Texture[1];
             }
 
-            int m = 0;
             foreach (GameObject s in Walls)
             {
-				Walls[m].GetComponent<MeshRenderer>().material.mainTexture = Walls_Texture[1];
-                m += 1;
+				s.GetComponent<MeshRenderer>().material.mainTexture = Walls_Texture[1];
             }
 
-            int n = 0;
             foreach (GameObject s in Ruins)
             {
-				Ruins[n].GetComponent<MeshRenderer>().materials[0].mainTexture = Ruins_Textures[1];
-				Ruins[n].GetComponent<MeshRenderer>().materials[1].mainTexture = Ruins_Textures[1];
-                n += 1;
+				s.GetComponent<MeshRenderer>().materials[0].mainTexture = Ruins_Textures[1];
+				s.GetComponent<MeshRenderer>().materials[1].mainTexture = Ruins_Textures[1];
             }
 
             Change_SuvTexture(1);
@@ -127,26 +114,20 @@ public class SceneManager : MonoBehaviour {
 
             Terrain.GetComponent<MeshRenderer>().material.mainTexture = TerrainTexture[2];
 
-            int o = 0;
             foreach (GameObject s in Buildings)
             {
-				Buildings[o].GetComponent<MeshRenderer>().material.mainTexture = Buildings_Texture[2];
-                o += 1;
+				s.GetComponent<MeshRenderer>().material.mainTexture = Buildings_Texture[2];
             }
 
-            int p = 0;
             foreach (GameObject s in Walls)
             {
-				Walls[p].GetComponent<MeshRenderer>().material.mainTexture = Walls_Texture[2];
-                p += 1;
+				s.GetComponent<MeshRenderer>().material.mainTexture = Walls_Texture[2];
             }
 
-            int q = 0;
             foreach (GameObject s in Ruins)
             {
-				Ruins[q].GetComponent<MeshRenderer>().materials[0].mainTexture = Ruins_Textures[2];
-				Ruins[q].GetComponent<MeshRenderer>().materials[1].mainTexture = Ruins_Textures[2];
-                q += 1;
+				s.GetComponent<MeshRenderer>().materials[0].mainTexture = Ruins_Textures[2];
+				s.GetComponent<MeshRenderer>().materials[1].mainTexture = Ruins_Textures[2];
             }
             Change_SuvTexture(2);
             Change_TruckTexture(2);
@@ -312,7 +293,7 @@ public class SceneManager : MonoBehaviour {
                 index++;
                 if (index > season.Length - 1)
                 {
-                    index = 5;
+                    index = season.Length - 1;
                 }
             }
             changeSeason(index);

@@ -288,10 +288,10 @@ public class ButtonClickActions : MonoBehaviour
         else if (btn_type=="PopUpBeforeVideo")
         {
             click();
-            GameObject cc=GameObject.Instantiate(GC.popup);
-            cc.name="WatchVideo";
-            cc.GetComponent<PopUp>().setPopUp("Watch Video!", "Watch Video and get reward of 100 Cash", "Watch Now", "FreeSpinVideo");
-			cc.gameObject.transform.SetParent(GC.gameObject.transform, false);
+            GameObject popupObj=GameObject.Instantiate(GC.popup);
+            popupObj.name="WatchVideo";
+            popupObj.GetComponent<PopUp>().setPopUp("Watch Video!", "Watch Video and get reward of 100 Cash", "Watch Now", "FreeSpinVideo");
+			popupObj.gameObject.transform.SetParent(GC.gameObject.transform, false);
         }
         else if (btn_type == "rateus")
         {
@@ -316,19 +316,19 @@ public class ButtonClickActions : MonoBehaviour
     }
     public void Show_P_Popup()
     {
-        GameObject cc = GameObject.Instantiate(GC.popup);
-        cc.name = "Purchased";
-        cc.GetComponent<PopUp>().setPopUp("Purchased", "Item has been Purchased", "Back", "Close_PopPup");
-		cc.transform.SetParent(GC.gameObject.transform, false);
+        GameObject popupObj = GameObject.Instantiate(GC.popup);
+        popupObj.name = "Purchased";
+        popupObj.GetComponent<PopUp>().setPopUp("Purchased", "Item has been Purchased", "Back", "Close_PopPup");
+		popupObj.transform.SetParent(GC.gameObject.transform, false);
         GC.goldTxt.text = PlayerPrefs.GetInt("total_gold").ToString();
         GC.cashTxt.text = PlayerPrefs.GetInt("total_cash").ToString();
 
     }
     public void Show_PF_Popup()
     {
-        GameObject cc = GameObject.Instantiate(GC.popup);
-        cc.name = "Purchased_Failed";
-        cc.GetComponent<PopUp>().setPopUp("Warning", "Not Enough Gold/Cash to Purchase Item", "More Gold/Cash", "Close_PopPup_Open_Store");
-		cc.transform.SetParent(GC.gameObject.transform, false);
+        GameObject popupObj = GameObject.Instantiate(GC.popup);
+        popupObj.name = "Purchased_Failed";
+        popupObj.GetComponent<PopUp>().setPopUp("Warning", "Not Enough Gold/Cash to Purchase Item", "More Gold/Cash", "Close_PopPup_Open_Store");
+		popupObj.transform.SetParent(GC.gameObject.transform, false);
     }
 }

@@ -12,12 +12,12 @@ public class DailyBonusController : MonoBehaviour
     public DailySpinUIController spinUI;
     public float spinTime = 3f;
 
-    public void ChoiceRandom(bool val)
+    public void ChoiceRandom(bool useSpin)
     {
-        StartCoroutine(Spin(items[ProbabilityController.ChoiceRandom(items)], val));
+        StartCoroutine(Spin(items[ProbabilityController.ChoiceRandom(items)], useSpin));
     }
 
-    IEnumerator Spin(BonusItem item, bool val)
+    IEnumerator Spin(BonusItem item, bool useSpin)
     {
         float angle = 0;
         for (int i = 0; i < wheel.childCount; i++)
@@ -37,6 +37,6 @@ public class DailyBonusController : MonoBehaviour
             turned += step;
             yield return null;
         }
-        spinUI.spinComplete(item.id, val);
+        spinUI.spinComplete(item.id, useSpin);
     }
 }

@@ -190,12 +190,12 @@ public class DailySpinUIController : MonoBehaviour
     }
 
     /// <summary>
-    /// val false skips spin accounting. With val true a stored spin is used if one was counted,
-    /// otherwise the daily free spin is marked used through UpdateNextDay.
+    /// useSpin false skips spin accounting. With useSpin true a stored spin is used if one was
+    /// counted, otherwise the daily free spin is marked used through UpdateNextDay.
     /// </summary>
-    public void spinComplete(int choice,bool val=true)
+    public void spinComplete(int choice,bool useSpin=true)
     {
-        if (val)
+        if (useSpin)
         {
 
             // This is the count cached in CheckandSpin, not a fresh read.

@@ -137,31 +137,31 @@ public class DailyTasks : MonoBehaviour
         {
             if (doc.ChildNodes.Item(i).Name == PlayerPrefs.GetString("Day"))
             {
-                int temp = doc.ChildNodes.Item(i).ChildNodes.Count;
+                int taskCount = doc.ChildNodes.Item(i).ChildNodes.Count;
                 XmlNode subNode = doc.ChildNodes.Item(i);
-                size = temp;
+                size = taskCount;
                 title = new string[size];
                 task_type = new string[size];
                 reward_type = new string[size];
                 task_target = new int[size];
                 reward_value = new int[size];
-                PlayerPrefs.SetInt("TotalDailyTask", temp);
-                for (int j = 0; j < temp; j++)
+                PlayerPrefs.SetInt("TotalDailyTask", taskCount);
+                for (int j = 0; j < taskCount; j++)
                 {
-                    int ocount = subNode.ChildNodes.Item(j).ChildNodes.Count;
-                    for (int k = 0; k < ocount; k++)
+                    int fieldCount = subNode.ChildNodes.Item(j).ChildNodes.Count;
+                    for (int k = 0; k < fieldCount; k++)
                     {
-                        XmlNode subtemp = subNode.ChildNodes.Item(j).ChildNodes.Item(k);
-                        if (subtemp.Name == "title")
-                            title[j] = subtemp.InnerText;
-                        else if (subtemp.Name == "task_type")
-                            task_type[j] = subtemp.InnerText;
-                        else if (subtemp.Name == "reward_type")
-                            reward_type[j] = subtemp.InnerText;
-                        else if (subtemp.Name == "task_target")
-                            task_target[j] = int.Parse(subtemp.InnerText);
-                        else if (subtemp.Name == "reward_value")
-                            reward_value[j] = int.Parse(subtemp.InnerText);
+                        XmlNode field = subNode.ChildNodes.Item(j).ChildNodes.Item(k);
+                        if (field.Name == "title")
+                            title[j] = field.InnerText;
+                        else if (field.Name == "task_type")
+                            task_type[j] = field.InnerText;
+                        else if (field.Name == "reward_type")
+                            reward_type[j] = field.InnerText;
+                        else if (field.Name == "task_target")
+                            task_target[j] = int.Parse(field.InnerText);
+                        else if (field.Name == "reward_value")
+                            reward_value[j] = int.Parse(field.InnerText);
 
 
                     }

@@ -118,14 +118,14 @@ public class EconomyManager : MonoBehaviour {
 		return economymanager[Level-1].Leveldesign.Score;
 	}
 	public int CashforThisLevel(int Level){
-		int a = 0;
+		int cash = 0;
 		if(!PlayerPrefs.HasKey("Replay_"+Level)){
-			a = economymanager[Level-1].Leveldesign.Cash;
+			cash = economymanager[Level-1].Leveldesign.Cash;
 			PlayerPrefs.SetString("Replay_"+Level,"true");
 		}else{
-			a = (economymanager[Level-1].Leveldesign.Cash/4);
+			cash = (economymanager[Level-1].Leveldesign.Cash/4);
 		}
-		return a;
+		return cash;
 	}
 
 	public int GetCurrentXPLevel(){

@@ -26,7 +26,7 @@ public class EnemySpawnerManager : MonoBehaviour
     public GameObject Player; 
 	public GameObject Suv;
 	public GameObject Heli;
-	GameObject[] Destination ;
+	GameObject[] SpawnedEnemies ;
   
 
 	private int StaticEnemies;
@@ -44,7 +44,7 @@ public class EnemySpawnerManager : MonoBehaviour
 	public GamePlayController GPC;
 	private int random;
 	public int Sn,Hn;
-	int K_N;
+	int ExtraEnemies;
 	int num;
 
 
@@ -71,7 +71,7 @@ public class EnemySpawnerManager : MonoBehaviour
 		StaticEnemies = ecomanager.economymanager [ecomanager.GetCurrentLevel() - 1].Leveldesign.StaticEnemies;
 		MovingEnemies = ecomanager.economymanager [ecomanager.GetCurrentLevel() - 1].Leveldesign.MovingEnemies;
 
-		Destination = new GameObject[50];
+		SpawnedEnemies = new GameObject[50];
 		SEnemies = (StaticEnemies/numberofwaves);
 		MEnemies = (MovingEnemies/numberofwaves);
 		random = controller.tempo;
@@ -146,18 +146,18 @@ public class EnemySpawnerManager : MonoBehaviour
 		if (ecomanager.GetCurrentLevel () > 3) {
 		   if(Kills == 7 || Kills == 13){
 				   BringOut_Suv();
-				   K_N++;
+				   ExtraEnemies++;
 				   num =1;
 			   }
 	   }
 		if (ecomanager.GetCurrentLevel () > 5) {
 		   if(Kills == 9 || Kills == 15 ){
 				   BringOut_Heli();
-				   K_N++;
+				   ExtraEnemies++;
 				   num =1;
 			   }
 	   }
-	   if(Kills >= (TotalEnemies+K_N)){
+	   if(Kills >= (TotalEnemies+ExtraEnemies)){
 		   Kills =0;
 		   GPC.OnGameComplete();
 		   ecomanager.SetCurrentLevel (ecomanager.GetCurrentLevel()+1);
@@ -168,7 +168,7 @@ public class EnemySpawnerManager : MonoBehaviour
 		   }
 
 	   ProgressValue.text =Kills.ToString();
-	   RemainingValue.text = (TotalEnemies+K_N).ToString();
+	   RemainingValue.text = (TotalEnemies+ExtraEnemies).ToString();
 
 
    }
@@ -181,32 +181,32 @@ public class EnemySpawnerManager : MonoBehaviour
 	{
 		if (Again) {
 						for (int j = 0; j < (Normal+Static)-spawnpoints[Index].HidenApear.Length; j++) {
-								Destination [j] = Instantiate (EnemiesPrefeb [Random.Range (0, EnemiesPrefeb.Length)], spawnpoints[Index].SpawnAgainPoint.transform.position, Quaternion.identity) as GameObject;
-								Destination [j].GetComponent<Enemy_Controller> ().Des_Pos = spawnpoints[Index].Covers [j].transform.GetChild (0).gameObject;
-								Destination [j].GetComponent<Enemy_Controller> ().PlayerBody = Player;
-						Destination [j].GetComponent<Enemy_Controller> ().TimetoAlert();
+								SpawnedEnemies [j] = Instantiate (EnemiesPrefeb [Random.Range (0, EnemiesPrefeb.Length)], spawnpoints[Index].SpawnAgainPoint.transform.position, Quaternion.identity) as GameObject;
+								SpawnedEnemies [j].GetComponent<Enemy_Controller> ().Des_Pos = spawnpoints[Index].Covers [j].transform.GetChild (0).gameObject;
+								SpawnedEnemies [j].GetComponent<Enemy_Controller> ().PlayerBody = Player;
+						SpawnedEnemies [j].GetComponent<Enemy_Controller> ().TimetoAlert();
 						}
 						for (int j = 0; j < spawnpoints[Index].HidenApear.Length; j++) {
-								Destination [j] = Instantiate (HideEnemies [Random.Range (0, HideEnemies.Length)], spawnpoints[Index].SpawnAgainPoint.transform.position, Quaternion.identity) as GameObject;
-								Destination [j].GetComponent<Enemy_Controller> ().Des_Pos = spawnpoints[Index].HidenApear [j].transform.GetChild (0).gameObject;
-								Destination [j].GetComponent<Enemy_Controller> ().PlayerBody = Player;
-						Destination [j].GetComponent<Enemy_Controller> ().TimetoAlert();
+								SpawnedEnemies [j] = Instantiate (HideEnemies [Random.Range (0, HideEnemies.Length)], spawnpoints[Index].SpawnAgainPoint.transform.position, Quaternion.identity) as GameObject;
+								SpawnedEnemies [j].GetComponent<Enemy_Controller> ().Des_Pos = spawnpoints[Index].HidenApear [j].transform.GetChild (0).gameObject;
+								SpawnedEnemies [j].GetComponent<Enemy_Controller> ().PlayerBody = Player;
+						SpawnedEnemies [j].GetComponent<Enemy_Controller> ().TimetoAlert();
 						}
 				} else {
 						for (int j = 0; j < Normal-spawnpoints[Index].HidenApear.Length; j++) {
-								Destination [j] = Instantiate (EnemiesPrefeb [Random.Range (0, EnemiesPrefeb.Length)], spawnpoints[Index].Covers [j].transform.position, Quaternion.identity) as GameObject;
-								Destination [j].GetComponent<Enemy_Controller> ().Des_Pos = spawnpoints[Index].Covers [j].transform.GetChild (0).gameObject;
-								Destination [j].GetComponent<Enemy_Controller> ().PlayerBody = Player;
+								SpawnedEnemies [j] = Instantiate (EnemiesPrefeb [Random.Range (0, EnemiesPrefeb.Length)], spawnpoints[Index].Covers [j].transform.position, Quaternion.identity) as GameObject;
+								SpawnedEnemies [j].GetComponent<Enemy_Controller> ().Des_Pos = spawnpoints[Index].Covers [j].transform.GetChild (0).gameObject;
+								SpawnedEnemies [j].GetComponent<Enemy_Controller> ().PlayerBody = Player;
 						}
 						for (int j = 0; j < Static; j++) {
-								Destination [j] = Instantiate (StaticEnemiesPrefebs [Random.Range (0, StaticEnemiesPrefebs.Length)], spawnpoints[Index].Static [j].transform.position, Quaternion.identity) as GameObject;
-								Destination [j].GetComponent<Enemy_Controller> ().Des_Pos = spawnpoints[Index].Static [j].transform.GetChild (0).gameObject;
-								Destination [j].GetComponent<Enemy_Controller> ().PlayerBody = Player;
+								SpawnedEnemies [j] = Instantiate (StaticEnemiesPrefebs [Random.Range (0, StaticEnemiesPrefebs.Length)], spawnpoints[Index].Static [j].transform.position, Quaternion.identity) as GameObject;
+								SpawnedEnemies [j].GetComponent<Enemy_Controller> ().Des_Pos = spawnpoints[Index].Static [j].transform.GetChild (0).gameObject;
+								SpawnedEnemies [j].GetComponent<Enemy_Controller> ().PlayerBody = Player;
 						}
 						for (int j = 0; j <spawnpoints[Index].HidenApear.Length; j++) {
-								Destination [j] = Instantiate (HideEnemies [Random.Range (0, HideEnemies.Length)], spawnpoints[Index].HidenApear [j].transform.position, Quaternion.identity) as GameObject;
-								Destination [j].GetComponent<Enemy_Controller> ().Des_Pos = spawnpoints[Index].HidenApear [j].transform.GetChild (0).gameObject;
-								Destination [j].GetComponent<Enemy_Controller> ().PlayerBody = Player;
+								SpawnedEnemies [j] = Instantiate (HideEnemies [Random.Range (0, HideEnemies.Length)], spawnpoints[Index].HidenApear [j].transform.position, Quaternion.identity) as GameObject;
+								SpawnedEnemies [j].GetComponent<Enemy_Controller> ().Des_Pos = spawnpoints[Index].HidenApear [j].transform.GetChild (0).gameObject;
+								SpawnedEnemies [j].GetComponent<Enemy_Controller> ().PlayerBody = Player;
 						}
 				}
 		}

@@ -26,8 +26,8 @@ public class ExplosionObject : MonoBehaviour {
             {
                 // Integer Range excludes its max, so offsets run -1 to 0.9 on x and z and -1 to
                 // 1.9 on y, biased upward.
-                Vector3 rretPos = new Vector3(Random.Range(-10, 10), Random.Range(-10, 20), Random.Range(-10, 10)) / 10f;
-                GameObject objShell = (GameObject)Instantiate(Prefab, transform.position + rretPos, Random.rotation);
+                Vector3 offset = new Vector3(Random.Range(-10, 10), Random.Range(-10, 20), Random.Range(-10, 10)) / 10f;
+                GameObject objShell = (GameObject)Instantiate(Prefab, transform.position + offset, Random.rotation);
                 Destroy(objShell, LifeTimeObject);
                 var sc = Scale;
                 // Excludes Scale itself; sc of 0 or less keeps the prefab's scale.
@@ -38,8 +38,8 @@ public class ExplosionObject : MonoBehaviour {
 
                 if (objShell.GetComponent<Rigidbody>())
                 {
-                    var fvrt= new Vector3(Random.Range(-Force.x, Force.x), Random.Range(-Force.y, Force.y), Random.Range(-Force.z, Force.z));
-                    objShell.GetComponent<Rigidbody>().AddForce(fvrt);
+                    var randomForce= new Vector3(Random.Range(-Force.x, Force.x), Random.Range(-Force.y, Force.y), Random.Range(-Force.z, Force.z));
+                    objShell.GetComponent<Rigidbody>().AddForce(randomForce);
                 }
             }
 	}

@@ -53,17 +53,17 @@ public class GameController : MonoBehaviour {
 		XmlDocument xmlData = new XmlDocument ();
 		xmlData.LoadXml (file);
 
-		XmlNode n = xmlData.LastChild.LastChild;
-		int cnt = n.ChildNodes.Count;
+		XmlNode rootNode = xmlData.LastChild.LastChild;
+		int cnt = rootNode.ChildNodes.Count;
 		for (int i = 0; i < cnt; i++) {
-			XmlNode n1 = n.ChildNodes.Item (i);
-			if (n1.Name.Equals ("xp_" + PlayerPrefs.GetInt ("curr_lvl").ToString())) {
-				for (int j = 0; j < n1.ChildNodes.Count; j++) {
-					XmlNode n2 = n1.ChildNodes.Item (j);
-					if (n2.Name == "xp_need") {
-						xpNeeded = int.Parse (n2.InnerText);	
-					} else if (n2.Name == "player_level") {
-						levelNo = int.Parse (n2.InnerText);	
+			XmlNode level = rootNode.ChildNodes.Item (i);
+			if (level.Name.Equals ("xp_" + PlayerPrefs.GetInt ("curr_lvl").ToString())) {
+				for (int j = 0; j < level.ChildNodes.Count; j++) {
+					XmlNode node = level.ChildNodes.Item (j);
+					if (node.Name == "xp_need") {
+						xpNeeded = int.Parse (node.InnerText);	
+					} else if (node.Name == "player_level") {
+						levelNo = int.Parse (node.InnerText);	
 					}				
 				}
 			}

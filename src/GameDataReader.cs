@@ -54,10 +54,10 @@ public class GameDataReader : MonoBehaviour
         AllSeason = new List<Seasons>();
         for (int i = 0; i < n.ChildNodes.Count; i++)
         {
-            XmlNode newsn = n.ChildNodes.Item(i);
+            XmlNode seasonNode = n.ChildNodes.Item(i);
             // Season names are element tag names, so the GPSeason pref must match a tag exactly
             // for DrawUI to find it.
-            Seasons s = new Seasons(newsn);
+            Seasons s = new Seasons(seasonNode);
             print(s.Name);
             AllSeason.Add(s);
         }
@@ -74,8 +74,8 @@ public class GameDataReader : MonoBehaviour
 		AllGuns = new List<GunStore>();
 		for (int i = 0; i < n.ChildNodes.Count;i++)
 		{
-			XmlNode newsn = n.ChildNodes.Item(i);
-			AllGuns.Add(new GunStore(newsn));
+			XmlNode storeNode = n.ChildNodes.Item(i);
+			AllGuns.Add(new GunStore(storeNode));
 		}
 	}
 

@@ -18,7 +18,7 @@ public class HumV_Gunner : MonoBehaviour
     public bool Ready;
     public bool Attack = true;
     public bool Die_Check = false;
-    private int num = 0;
+    private int burstCount = 0;
     private int Life;
     public AudioClip FireSound;
 
@@ -68,7 +68,7 @@ public class HumV_Gunner : MonoBehaviour
     IEnumerator Fire()
     {
         yield return new WaitForSeconds(.1f);
-        if (num < 21 && !Die_Check)
+        if (burstCount < 21 && !Die_Check)
         {
             if(PlayerPrefs.GetString("Sounds").Equals("True"))
             {
@@ -77,7 +77,7 @@ public class HumV_Gunner : MonoBehaviour
             var B = Instantiate(Bullet, HG_FirePos.transform.position, Quaternion.identity) as GameObject;
             B.tag = "EnemyBullet";
             B.transform.LookAt(Player.transform.position);
-            num++;
+            burstCount++;
             StartCoroutine(Fire());
         }
         else if(!Die_Check)
@@ -89,7 +89,7 @@ public class HumV_Gunner : MonoBehaviour
     IEnumerator Wait()
     {
         yield return new WaitForSeconds(3);
-        num = 0;
+        burstCount = 0;
         StartCoroutine(Fire());
     }
 

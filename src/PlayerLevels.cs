@@ -31,8 +31,8 @@ public class PlayerLevels : MonoBehaviour
     }
     void Start()
     {
-        TextAsset dataAsset1 = Resources.Load("CustomData/PlayerLevels") as TextAsset;
-        readingData(dataAsset1.text);
+        TextAsset dataAsset = Resources.Load("CustomData/PlayerLevels") as TextAsset;
+        readingData(dataAsset.text);
     }
     void readingData(string file)
     {

@@ -226,9 +226,9 @@ public class UIManager : MonoBehaviour {
 			PlayerPrefs.SetInt ("GPRhinos", RhinoCount);
 			PlayerPrefs.SetFloat ("GPTime", GameTime);
 			Effects.Show ("energy");
-			GameObject nobj = Instantiate (LoadingObj);
-				nobj.GetComponent<Loading> ().levelName ("GamePlay");
-			nobj.gameObject.transform.SetParent (GC.gameObject.transform, false);
+			GameObject loadingObj = Instantiate (LoadingObj);
+				loadingObj.GetComponent<Loading> ().levelName ("GamePlay");
+			loadingObj.gameObject.transform.SetParent (GC.gameObject.transform, false);
             // Adds the time spent on this screen to a running total.
             PlayerPrefs.SetFloat("Timer", PlayerPrefs.GetFloat("Timer") + Time.timeSinceLevelLoad);
             
